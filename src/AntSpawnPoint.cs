@@ -1,0 +1,13 @@
+using UnityEngine;
+
+[RequireComponent (typeof (SpawnPoint))]
+public class AntSpawnPoint : MonoBehaviour {
+
+	public PatrolRoute m_patrolRoute;
+	
+	void OnObjectSpawned(GameObject objSpawned)
+	{
+		AntAI antAI = (AntAI)objSpawned.GetComponent<AntAI>();		
+		antAI.m_patrolRoute = m_patrolRoute;
+	}
+}

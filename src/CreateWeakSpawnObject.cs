@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Makes a spawned object vulnerable to every swatter and zapper and leaves it with a single point of health.
+/// </summary>
+public class CreateWeakSpawnObject : MonoBehaviour {	
+	void OnObjectSpawned(GameObject spawnedObject)
+	{
+		Health health = spawnedObject.GetComponent<Health>();
+		if(health != null)
+		{
+			health.m_allowDamageTypes = new DamageInfo.DamageType[]{
+				DamageInfo.DamageType.Swatter_MK1, DamageInfo.DamageType.Swatter_MK2,
+				DamageInfo.DamageType.Swatter_MK3, DamageInfo.DamageType.Zapper_MK1,
+				DamageInfo.DamageType.Zapper_MK2, DamageInfo.DamageType.Zapper_MK3
+			};
+			health.MaxHealth = 1;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class FaceTarget : MonoBehaviour {
+
+	public Transform target;
+
+	void LateUpdate () {
+		transform.LookAt(target.transform);
+	}
+}

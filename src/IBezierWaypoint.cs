@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IBezierWaypoint  {
+	IBezierControlPoint LeftPoint { get; }
+	IBezierControlPoint RightPoint { get; }
+	Vector3 CurrentPosition { get; }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class LoadNextLevelStartButtonJD : MonoBehaviour {
+	public string LevelName;
+	
+	private InputManager inputManager;
+	
+	// Use this for initialization
+	void Start () {
+		inputManager = GameManager.Instance.InputManager;
+	}
+	
+	void OnClick ()
+	{
+		if (LevelName == string.Empty)
+		{
+			int lvlIndx = Application.loadedLevel + 1; // increment loaded level index by 1;
+			Application.LoadLevel(lvlIndx);
+		}
+		else
+		{
+			Application.LoadLevel(LevelName);
+		}
+	}
+
+	void Update ()
+	{
+		if(inputManager.PausePressed == true)
+		{
+			OnClick();
+		}
+	}
+}

@@ -1,0 +1,37 @@
+/*
+ * Moves the character during cutscenes by applying the animator's root motion through the
+ * CharacterController, adding a fall speed that builds up until the controller reports ground.
+ */
+using UnityEngine;
+
+public class PlayerCutsceneController : MonoBehaviour 
+{
+	private Animator m_animator;
+	CharacterController m_characterController;
+	Vector3 m_gravity = Vector3.zero;
+
+	public void SetDirection( DirectionUtil.DIRECTION direction ) 
+	{ 
+	}
+
+	// Use this for initialization
+	void Start () 
+	{
+		m_animator = GetComponent<Animator>();
+		m_characterController = GetComponent<CharacterController>();
+	}
+	
+	void OnAnimatorMove()
+	{
+		Vector3 animDeltaPos = m_animator.deltaPosition;
+		// Fall speed grows each call, e.g. with gravity -9.81 and a 0.02 step it gains -0.196.
+		m_gravity.y += Physics.gravity.y * Time.fixedDeltaTime;
+		m_characterController.Move( animDeltaPos + m_gravity * Time.fixedDeltaTime );
+		if( m_characterController.isGrounded )
+		{
+			m_animator.SetBool( "Grounded", true );
+			m_gravity.y = 0f;
+		}
+	}
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class biomassScoreOutput : MonoBehaviour {
+	
+	// Update is called once per frame
+	void Update () {
+			UILabel label = GetComponent<UILabel>();
+			int level = GameManager.Instance.TotalBiomassCount;
+			GameLevelInfo.LevelStatistics levelStats = GameLevelInfo.Instance.GetLevelStatisticsByLevelIndex(GameManager.Instance.LevelIndex);
+			label.text = level.ToString() + " of " + (levelStats.m_goldenLarvaeBiomass);
+	}
+}
