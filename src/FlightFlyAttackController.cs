@@ -132,6 +132,12 @@ public class FlightFlyAttackController : MonoBehaviour {
 
 	public void EnterAttackMode()
 	{
+		if(m_allowSwatTimer > 0)
+			return;
+
+		m_zakCollidedWithFlySwatZone = true;
+		m_playerChaseController.enabled = false;
+		attackQuestion = true;
 	}
 	
 	private void AdjustTetherSpeed()

@@ -1702,7 +1702,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 		
 			int swatterLevel = GameManager.Instance.PlayerInfo.SwatterLevel;
 		
-			int damage = ((broomEquip || swatterLevel == 0) ? 1 : WeaponManager.Instance.GetWeaponData(WeaponManager.WeaponType.Swatter, swatterLevel).m_damage) ;
+			int damage = ((broomEquip || swatterLevel == 0) ? 1 : WeaponManager.Instance.GetWeaponData(WeaponManager.WeaponType.Swatter, swatterLevel + 1).m_damage) ;
 
 			DamageInfo damageInfo = new DamageInfo();
 			damageInfo.damageAmount = damage;

@@ -10,8 +10,8 @@ using UnityEngine;
 [AddComponentMenu("Player/Player Start")]
 public class PlayerStart : MonoBehaviour
 {
-	public GameManager.PlayerType m_playerType;
-	public GameManager.PlayerCharacterType m_characterType;
+	public PlayerStateManager.PlayerType m_playerType;
+	public CharacterType m_characterType;
 
 	/// <summary>
 	/// Create the player using the currently selected prefab from the GameMgr

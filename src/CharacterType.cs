@@ -1,0 +1,8 @@
+/*
+ * The playable characters.
+ */
+public enum CharacterType
+{
+	Zak,
+	Ara
+}

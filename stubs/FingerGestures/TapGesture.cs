@@ -1,0 +1,4 @@
+// Stand-in for FingerGestures' TapGesture: the tap passed with the OnTap message (its members are not used).
+public class TapGesture
+{
+}
