@@ -162,7 +162,7 @@ public class AIBehaviors : MonoBehaviour {
 			break;
 		case State.Attack:
 			m_animator.SetBool("Walking", false);
-			m_animator.SetBool("Chase", false);
+			m_animator.SetBool("Chasing", false);
 			DetectDealDamage();
 			bool inAttackSate = currentStateInfo.nameHash == AnimationStateBaseAttack || nextStateInfo.nameHash == AnimationStateBaseAttack;
 			

@@ -18,7 +18,7 @@ public class AudioManager : MonoBehaviour
             m_soundCategoryVolumes[category] = volumeData;
         }
 
-		return volumeData.volume;
+		return includeDimming ? volumeData.volume * volumeData.dimming : volumeData.volume;
 	}
 
 	class DimmableVolume

@@ -53,7 +53,7 @@ public class Bee : MonoBehaviour
 	private static int ANIMATION_ATTACK_ABOVE	= Animator.StringToHash("Base Layer.Attack Above");
 	private static int ANIMATION_BEGIN_ATTACK	= Animator.StringToHash("Base Layer.Begin Attack");
 	private static int ANIMATION_TAKE_DAMANGE	= Animator.StringToHash("Base Layer.Take Damage");
-	private static int ANIMATION_DEATH			= Animator.StringToHash("Base Layer.Beath");
+	private static int ANIMATION_DEATH			= Animator.StringToHash("Base Layer.Death");
 
 	void Start () 
 	{

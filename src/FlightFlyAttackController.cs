@@ -145,7 +145,7 @@ public class FlightFlyAttackController : MonoBehaviour {
 		Vector3 positionDifference = m_tracker.transform.position - transform.position;
 		float distance = Vector3.Dot(positionDifference, m_tracker.transform.forward);
 
-		float requiredVelocity = ((m_tetherController.m_distanceToTarget - distance) / Time.fixedDeltaTime) + (m_BossFlight.Speed * Time.fixedDeltaTime);
+		float requiredVelocity = ((m_tetherController.m_distanceToTarget - distance) / Time.fixedDeltaTime) + m_BossFlight.Speed;
 		if(requiredVelocity < 0)
 			requiredVelocity = 0.0f;
 		

@@ -252,7 +252,8 @@ public class FlyBossFlight : MonoBehaviour
         Vector3 destVelocity = destDir.normalized * deltaDistance;       
         transform.position += destVelocity;
         Vector3 oldForward = transform.forward;
-        transform.rotation = Quaternion.LookRotation(destVelocity);
+        if(destVelocity != Vector3.zero)
+            transform.rotation = Quaternion.LookRotation(destVelocity);
         Vector3 diffForward = transform.forward - oldForward;
 
         if(diffForward.magnitude > 0.25f)

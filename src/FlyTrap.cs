@@ -64,7 +64,7 @@ public class FlyTrap : MonoBehaviour
 
                     m_openSoundPlayed = false;
 				}
-                else if(animation[m_clampShutAnim.name].time >= 2.0f)
+                else if(animation[m_clipToShut.name].time >= 2.0f)
                 {
                     m_platform.Enabled = true;
                 }

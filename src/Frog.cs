@@ -187,6 +187,7 @@ public class Frog : MonoBehaviour
 		if(!m_attacking && m_beginTrackingDetector.PlayerInArea)
 		{
 			m_timerToMaxLookAt += Time.deltaTime / 1.0f;
+			PerformEyeTracking();
 		}
 		else
 		{

@@ -3,8 +3,8 @@
  * the index, points the play button at that item and relocalizes the episode and level labels. It
  * then decides whether the item is unlocked. That decision picks the gamepad navigation layout in
  * EnableDisableNextPrevious and shows either the item's art and description or the locked image.
- * Last, it calls the OnItemChanged hook that subclasses override. Start restores the index saved
- * under LastPlayedCutscene.
+ * Last, it calls the OnItemChanged hook that subclasses override. Start wires the previous and
+ * next arrows to step through the items and restores the index saved under LastPlayedCutscene.
  */
 using UnityEngine;
 
@@ -78,9 +78,9 @@ public class FullScreenSelector : MonoBehaviour
 
             bool unlockedAll                    = (bool)PlayerProfile.GetValue("unlocked_all", false);
             // Unlocked when any of these hold: the unlocked_all flag, being the first item, a true
-            // Cutscenes/<this item's m_levelToLoad> key, or a true <previous m_levelToLoad>/Beaten
+            // <this item's m_levelToLoad>/Seen key, or a true <previous m_levelToLoad>/Beaten
             // key. For example, if the previous item loads L1, a true L1/Beaten unlocks this item.
-            bool isUnlocked                     = unlockedAll || previousItem == null || (bool)PlayerProfile.GetValue("Cutscenes/" + m_items[m_currentLevelToggle].m_levelToLoad, false) || (bool)PlayerProfile.GetValue(previousItem.m_levelToLoad + "/Beaten", false);
+            bool isUnlocked                     = unlockedAll || previousItem == null || (bool)PlayerProfile.GetValue(m_items[m_currentLevelToggle].m_levelToLoad + "/Seen", false) || (bool)PlayerProfile.GetValue(previousItem.m_levelToLoad + "/Beaten", false);
             
             if (isUnlocked)
             {                
@@ -128,6 +128,11 @@ public class FullScreenSelector : MonoBehaviour
         }
     }
 
+    void OnBrowse(GameObject sender)
+    {
+        CurrentLevelSelected += (sender == m_previousButton ? -1 : 1);
+    }
+
     /// <summary>
     /// Hook for subclasses; it does nothing here.
     /// </summary>
@@ -137,6 +142,14 @@ public class FullScreenSelector : MonoBehaviour
 
     void Start()
     {
+        // The previous and next arrows step through the items.
+        foreach (GameObject button in new GameObject[] { m_previousButton, m_nextButton })
+        {
+            UIButtonMessage messager = button.AddComponent<UIButtonMessage>();
+            messager.target = gameObject;
+            messager.functionName = "OnBrowse";
+            messager.trigger = UIButtonMessage.Trigger.OnClick;
+        }
         // Restores the index saved by LevelSelectPlayButton in theatre mode; the setter clamps it
         // if the list is now shorter.
         CurrentLevelSelected = (int)PlayerProfile.GetValue("LastPlayedCutscene", 0);

@@ -14,7 +14,7 @@ public class LevelSelect : MonoBehaviour
 			Vector2 touchPos = Input.touches[ 0 ].position;
 
 			// Send a ray through the touched coordinates to access the GUI elements
-			Ray touchRay = Camera.current.ScreenPointToRay( new Vector3( touchPos.x, touchPos.y, 0 ) );
+			Ray touchRay = Camera.main.ScreenPointToRay( new Vector3( touchPos.x, touchPos.y, 0 ) );
 			// We also need to know what was hit
 			RaycastHit touchHit;
 

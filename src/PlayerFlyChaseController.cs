@@ -273,7 +273,7 @@ public class PlayerFlyChaseController : MonoBehaviour
 		// xMove / xMoveCalculated equals m_currentSteer.x. So with steer 0.5 and a 20° maximum,
 		// the roll is -10°; with controls disabled, the stored banking angle is used.
 		float bankingRotation = m_controlEnabled ? ( -xMove / xMoveCalculated ) * m_maxSteeringRoll : m_bankingAngle;
-		float pitchingRotation = ( yMove * -pitchRotationAmount / xMoveCalculated ) * m_maxSteeringPitch;
+		float pitchingRotation = ( yMove * -pitchRotationAmount / yMoveCalculated ) * m_maxSteeringPitch;
 		float yawRotation = 0;
 
 		Quaternion rotationModifier = Quaternion.Euler( pitchingRotation, yawRotation, bankingRotation );

@@ -1981,7 +1981,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 			float radius;
 			GetLedgeCapsule(out capsuleStart, out capsuleEnd, out capsuleDirection, out radius);
 			bool downHit = Physics.CheckCapsule(capsuleStart, capsuleEnd, radius, wallCheckLayers) 
-				|| Physics.Raycast(m_myTransform.position, m_myTransform.position + (Vector3.up * characterController.height) + Vector3.up, wallCheckLayers);
+				|| Physics.Raycast(m_myTransform.position, Vector3.up, characterController.height + 1f, wallCheckLayers);
 			if(downHit) {
 				return;
 			}
@@ -2243,7 +2243,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 			m_animator.SetFloat("DeathRandom", PILLBUG_DEATH_ANIM_VALUE);
 			break;
 		default:
-			float random = Random.Range(DEATH_RANDOM_MIN, DEATH_RANDOM_MAX);
+			float random = Random.Range((float)DEATH_RANDOM_MIN, DEATH_RANDOM_MAX);
 			
 			m_animator.SetFloat("DeathRandom", random);
 			

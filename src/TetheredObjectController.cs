@@ -50,8 +50,9 @@ public class TetheredObjectController : MonoBehaviour
 	{
 		if (m_blendTimer > 0f)
 		{
-			m_offset = Vector2.Lerp(m_offset, Vector2.zero, Time.fixedDeltaTime / m_blendTimer);
-			m_blendTimer -= Time.fixedDeltaTime;
+			float remaining = Mathf.Max(0f, m_blendTimer - Time.fixedDeltaTime);
+			m_offset *= remaining / m_blendTimer;
+			m_blendTimer = remaining;
 		}
 
 		Vector3 position = m_target.position - m_target.forward * m_distanceToTarget

@@ -13,7 +13,7 @@ public class USSetAnimatorQuaternion : USEventBase
     public string valueName = string.Empty;
     public Quaternion Value = Quaternion.identity;
     /// <summary>
-    /// Parameter value read just before the last write; UndoEvent puts it back.
+    /// Parameter value read when the event fired; UndoEvent puts it back.
     /// </summary>
     private Quaternion prevValue;
 
@@ -61,7 +61,6 @@ public class USSetAnimatorQuaternion : USEventBase
         }
 
         hash = Animator.StringToHash(valueName);
-        prevValue = anim.GetQuaternion(hash);
         anim.SetQuaternion(hash, Value);
     }
 

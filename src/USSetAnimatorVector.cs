@@ -12,7 +12,7 @@ public class USSetAnimatorVector : USEventBase
     public string valueName = string.Empty;
     public Vector3 Value = Vector3.zero;
     /// <summary>
-    /// Vector read from the parameter right before the last write; UndoEvent restores it.
+    /// Vector read from the parameter when the event fired; UndoEvent restores it.
     /// </summary>
     private Vector3 prevValue;
 
@@ -58,7 +58,6 @@ public class USSetAnimatorVector : USEventBase
         }
 
         hash = Animator.StringToHash(valueName);
-        prevValue = anim.GetVector(hash);
         anim.SetVector(hash, Value);
     }
 

@@ -14,9 +14,9 @@ namespace UnityEngine
 	{
 		float m_length;
 		public AnimationClip() { }
-		/// <summary>Stand-in only: a clip of the given name and length in seconds.</summary>
+		// Stand-in only: a clip of the given name and length in seconds.
 		public AnimationClip(string name, float length) { this.name = name; m_length = length; }
-		/// <summary>The clip's length in seconds (settable in the stand-in only).</summary>
+		// The clip's length in seconds (settable in the stand-in only).
 		public float length { get { return m_length; } set { m_length = value; } }
 		public WrapMode wrapMode { get; set; }
 	}

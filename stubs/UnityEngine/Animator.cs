@@ -120,13 +120,13 @@ namespace UnityEngine
 		public Quaternion GetQuaternion(int id) { Parameter p = Param(id, false); return p == null ? Quaternion.identity : p.q; }
 
 		// ---- layers ----
-		/// <summary>Stand-in only: the controller's layers by name (layer 0 first, usually "Base Layer").</summary>
+		// Stand-in only: the controller's layers by name (layer 0 first, usually "Base Layer").
 		public void SetLayers(params string[] names)
 		{
 			SetLayerCount(names.Length);
 			for (int i = 0; i < names.Length; i++) m_layers[i].name = names[i];
 		}
-		/// <summary>Stand-in only: how many layers the controller has; new layers are named "Layer N" with weight 0.</summary>
+		// Stand-in only: how many layers the controller has; new layers are named "Layer N" with weight 0.
 		public void SetLayerCount(int count)
 		{
 			while (m_layers.Count < count) m_layers.Add(new Layer { name = "Layer " + m_layers.Count, weight = 0f });

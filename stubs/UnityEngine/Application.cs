@@ -79,7 +79,7 @@ namespace UnityEngine
 		/// <summary>Stand-in only: the scene the host starts in (the first scene, index 0, unless told).</summary>
 		public static void SetStartLevel(int index) { s_loadedLevel = index; s_loadedLevelName = index < Levels.Count ? Levels[index] : ""; }
 
-		internal static void ResetLevels() { s_pendingLevel = -1; quitRequested = false; SetStartLevel(0); }
+		internal static void ResetLevels() { s_pendingLevel = -1; quitRequested = false; platform = RuntimePlatform.WindowsPlayer; SetStartLevel(0); }
 
 		// At the end of the frame: the scene's objects go, except those kept by DontDestroyOnLoad, which are told.
 		internal static void ProcessLevelLoad()

@@ -9,9 +9,9 @@ namespace UnityEngine
 	{
 		float m_length;
 		AudioClip() { }
-		/// <summary>Stand-in only: a clip of the given name and length in seconds.</summary>
+		// Stand-in only: a clip of the given name and length in seconds.
 		public AudioClip(string name, float length) { this.name = name; m_length = length; }
-		/// <summary>The clip's length in seconds (settable in the stand-in only).</summary>
+		// The clip's length in seconds (settable in the stand-in only).
 		public float length { get { return m_length; } set { m_length = value; } }
 	}
 

@@ -13,9 +13,9 @@ namespace UnityEngine
 	{
 		static Screen() { Host.s_resetHooks.Add(() => { width = 1280; height = 720; sleepTimeout = -2; }); }
 
-		/// <summary>Screen width in pixels (the host sets it; 1280 by default).</summary>
+		// Screen width in pixels (the host sets it; 1280 by default).
 		public static int width { get; set; } = 1280;
-		/// <summary>Screen height in pixels (the host sets it; 720 by default).</summary>
+		// Screen height in pixels (the host sets it; 720 by default).
 		public static int height { get; set; } = 720;
 		public static int sleepTimeout { get; set; } = -2;
 	}

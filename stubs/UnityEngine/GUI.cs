@@ -40,9 +40,9 @@ namespace UnityEngine
 			set { s_skin = value; }
 		}
 
-		/// <summary>Stand-in only: the next GUI or GUILayout button with this text returns true, once.</summary>
+		// Stand-in only: the next GUI or GUILayout button with this text returns true, once.
 		public static void Click(string text) { s_clicks.Add(text); }
-		/// <summary>Stand-in only: the next GUI button drawn at this rect returns true, once.</summary>
+		// Stand-in only: the next GUI button drawn at this rect returns true, once.
 		public static void Click(Rect position) { s_clicks.Add(position); }
 
 		internal static bool TakeClick(Rect? position, string text)

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop (stand-in only, not a Unity class): the host creates the objects a scene
 // holds and advances frames. Awake/OnEnable on creation, Start before the first update, FixedUpdate at
-// Time.fixedDeltaTime steps, Update, Invoke and coroutines, LateUpdate, OnGUI, then destroys and level loads.
+// Time.fixedDeltaTime steps, Update, Invoke and coroutines, the animators' OnAnimatorMove, LateUpdate, OnGUI, then destroys and level loads.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -62,6 +62,7 @@ namespace UnityEngine
 			ForEachScript("Update");
 			RunInvokes();
 			RunCoroutines();
+			Animator.SendAnimatorMoves();
 			RunStarts();
 			ForEachScript("LateUpdate");
 			ForEachScript("OnGUI");

@@ -80,7 +80,10 @@ namespace UnityEngine
 		{
 			float mag = forward.magnitude;
 			if (mag < 1e-5f)
+			{
+				Debug.Log("Look rotation viewing vector is zero");
 				return identity;
+			}
 			Vector3 fz = forward / mag;
 			Vector3 rx = Vector3.Cross(upwards, fz);
 			float rmag = rx.magnitude;

@@ -62,7 +62,7 @@ namespace UnityEngine
 		public bool useWorldSpace { get; set; } = true;
 		public float startWidth { get; private set; } = 1f;
 		public float endWidth { get; private set; } = 1f;
-		/// <summary>Stand-in only: the number of vertices set by SetVertexCount.</summary>
+		// Stand-in only: the number of vertices set by SetVertexCount.
 		public int positionCount { get { return m_positions.Length; } }
 		public void SetVertexCount(int count) { Array.Resize(ref m_positions, Math.Max(0, count)); }
 		public void SetPosition(int index, Vector3 position)
@@ -70,7 +70,7 @@ namespace UnityEngine
 			if (index < 0 || index >= m_positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
 			m_positions[index] = position;
 		}
-		/// <summary>Stand-in only: the vertex set by SetPosition.</summary>
+		// Stand-in only: the vertex set by SetPosition.
 		public Vector3 GetPosition(int index) { return m_positions[index]; }
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 	}
