@@ -210,6 +210,7 @@ public class GameManager : MonoBehaviour
 
 	void OnLevelWasLoaded( int level )
 	{
+		CustomGraphics.CheckGraphicsFeatures();
 		NGUITools.SetActive( m_scoreScreen, false );
 		// The HUD goes with the player: a scene that made none shows none.
 		if( m_playerObject == null )

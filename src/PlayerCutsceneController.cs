@@ -23,6 +23,9 @@ public class PlayerCutsceneController : MonoBehaviour
 	
 	void OnAnimatorMove()
 	{
+		// The animator calls this on disabled scripts too: the player's controller moves him then.
+		if( !enabled )
+			return;
 		Vector3 animDeltaPos = m_animator.deltaPosition;
 		// Fall speed grows each call, e.g. with gravity -9.81 and a 0.02 step it gains -0.196.
 		m_gravity.y += Physics.gravity.y * Time.fixedDeltaTime;

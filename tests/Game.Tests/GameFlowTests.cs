@@ -89,11 +89,21 @@ namespace Game.Tests
 			Assert.False(browser.GoldenLarvaeCrown.activeSelf);
 
 			// Next: level 2 is open since level 1 is beaten, and shows the time to beat.
-			browser.CurrentLevelSelected = 1;
+			browser.m_nextButton.SendMessage("OnClick");
+			Assert.Equal(1, browser.CurrentLevelSelected);
 			LevelSelectPlayButton play = browser.m_playButton.GetComponent<LevelSelectPlayButton>();
 			Assert.False(play.levelIsLocked);
 			Assert.True(browser.m_timeToBeatLabelGrp.activeSelf);
 			Assert.Equal("04:00", browser.m_timeToBeatLabel.text);
+
+			// Level 3 stays locked until its scene has been seen; previous steps back to level 2.
+			browser.m_nextButton.SendMessage("OnClick");
+			Assert.True(play.levelIsLocked);
+			PlayerProfile.SetValue("Level3_Publish/Seen", true);
+			browser.CurrentLevelSelected = 2;
+			Assert.False(play.levelIsLocked);
+			browser.m_previousButton.SendMessage("OnClick");
+			Assert.Equal(1, browser.CurrentLevelSelected);
 
 			play.SendMessage("OnClick");
 			Host.Step();
@@ -379,6 +389,11 @@ namespace Game.Tests
 			autoPlay.dimMusic = true;
 			Host.RunFor(1f);
 			Assert.Equal(0.3f, music.audio.volume, 3);
+			// Music that starts while dimmed starts at the dimmed volume.
+			GameObject lateMusic = new GameObject("Late Music", typeof(AudioSource));
+			lateMusic.AddComponent<AudioManagerExternalSound>().Category = "Music";
+			Host.Step();
+			Assert.Equal(0.3f, lateMusic.audio.volume, 3);
 			Host.RunFor(2f);
 			Assert.Equal(1f, music.audio.volume, 3);
 

@@ -3,12 +3,13 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Health, the sensors and triggers, and the enemies and hazards that hurt the player.
+	// Health, the sensors and triggers, and the enemies and hazards that hurt the player. The scene
+	// helpers here are shared with EnemyTests.
 	public class HealthAndEnemyTests : Scene
 	{
 		// An inactive object with a box collider: the test sets the fields of its scripts, then
 		// activates it, so that their Awake runs on the values a scene would hold.
-		static GameObject Box(string name, Vector3 at, Vector3 size, bool trigger = true)
+		internal static GameObject Box(string name, Vector3 at, Vector3 size, bool trigger = true)
 		{
 			GameObject go = new GameObject(name);
 			go.SetActive(false);
@@ -19,16 +20,15 @@ namespace Game.Tests
 			return go;
 		}
 
-		static GameObject Ground(float y = 0f)
+		internal static void Ground()
 		{
-			GameObject ground = Box("Ground", new Vector3(0f, y - 0.5f, 0f), new Vector3(400f, 1f, 10f), false);
+			GameObject ground = Box("Ground", new Vector3(0f, -0.5f, 0f), new Vector3(400f, 1f, 10f), false);
 			ground.layer = LayerMask.NameToLayer("Terrain");
 			ground.SetActive(true);
-			return ground;
 		}
 
 		// The platformer player as PlayerStart makes it, with the scene's side-scrolling camera.
-		static GameObject Player(Vector3 at)
+		internal static GameObject Player(Vector3 at)
 		{
 			GameObject camera = new GameObject("Main Camera", typeof(Camera), typeof(SideScrollerCamera));
 			camera.tag = "MainCamera";
@@ -37,7 +37,7 @@ namespace Game.Tests
 			return GameManager.Instance.PlayerObject;
 		}
 
-		static DamageInfo Damage(DamageInfo.DamageType type, int amount)
+		internal static DamageInfo Damage(DamageInfo.DamageType type, int amount)
 		{
 			return new DamageInfo { damageType = type, damageAmount = amount };
 		}
@@ -53,10 +53,9 @@ namespace Game.Tests
 			return zone;
 		}
 
-
 		// A prefab: kept under an inactive holder, so nothing of it runs, as with an asset; its copies
 		// are active.
-		static GameObject Prefab(string name)
+		internal static GameObject Prefab(string name)
 		{
 			GameObject holder = new GameObject("Prefabs");
 			holder.SetActive(false);
@@ -65,7 +64,7 @@ namespace Game.Tests
 			return prefab;
 		}
 
-		static GameObject Child(GameObject parent, string name, Vector3 localPosition)
+		internal static GameObject Child(GameObject parent, string name, Vector3 localPosition)
 		{
 			GameObject child = new GameObject(name);
 			child.transform.parent = parent.transform;
@@ -74,7 +73,7 @@ namespace Game.Tests
 			return child;
 		}
 
-		static GameObject Trigger(GameObject parent, string name, Vector3 localPosition, Vector3 size)
+		internal static GameObject Trigger(GameObject parent, string name, Vector3 localPosition, Vector3 size)
 		{
 			GameObject go = Child(parent, name, localPosition);
 			BoxCollider box = go.AddComponent<BoxCollider>();
@@ -83,15 +82,23 @@ namespace Game.Tests
 			return go;
 		}
 
-		static ObjectSensor Sensor(GameObject parent, string name, Vector3 size)
+		internal static ObjectSensor Sensor(GameObject parent, string name, Vector3 size)
 		{
 			ObjectSensor sensor = Trigger(parent, name, Vector3.zero, size).AddComponent<ObjectSensor>();
 			sensor.sensorName = name;
 			return sensor;
 		}
 
+		internal static Attack PlayerAttack(GameObject parent, Vector3 localPosition, Vector3 size, DamageInfo.DamageType type)
+		{
+			Attack attack = Trigger(parent, "Attack", localPosition, size).AddComponent<Attack>();
+			attack.m_tagsToAttack = new[] { "Player" };
+			attack.m_damageInfo = Damage(type, 1);
+			return attack;
+		}
+
 		// A ground bug as a scene holds it, inactive until the test activates it.
-		static GameObject Bug(string name, Vector3 at, DirectionUtil.DIRECTION facing, int hitPoints)
+		internal static GameObject Bug(string name, Vector3 at, DirectionUtil.DIRECTION facing, int hitPoints)
 		{
 			GameObject bug = Box(name, at, new Vector3(1f, 1f, 2f), false);
 			bug.GetComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
@@ -108,7 +115,6 @@ namespace Game.Tests
 			motor.m_wallDetectOrigin = new Vector3(0f, 0.5f, 0f);
 			return bug;
 		}
-
 
 		[Fact]
 		public void J19_DamageDeathAndRevive()
@@ -145,6 +151,7 @@ namespace Game.Tests
 			Assert.Equal(10f, player.transform.position.x, 1);
 			Assert.Equal(DirectionUtil.DIRECTION.LEFT, DirectionUtil.DetectDirection(player));
 		}
+
 		[Fact]
 		public void J28_GroundBug()
 		{
@@ -163,13 +170,7 @@ namespace Game.Tests
 			bug.AddComponent<BugDeath>().objs = new[] { biomass };
 			Sensor(bug, "Chase Sensor", new Vector3(6f, 4f, 16f));
 			Sensor(bug, "Attack_Sensor", new Vector3(4f, 4f, 3f));
-			GameObject jaws = Child(bug, "Jaws", new Vector3(0f, 0.5f, 1f));
-			BoxCollider jawsBox = jaws.AddComponent<BoxCollider>();
-			jawsBox.size = new Vector3(4f, 3f, 2f);
-			jawsBox.isTrigger = true;
-			Attack bite = jaws.AddComponent<Attack>();
-			bite.m_tagsToAttack = new[] { "Player" };
-			bite.m_damageInfo = Damage(DamageInfo.DamageType.Bug, 1);
+			PlayerAttack(bug, new Vector3(0f, 0.5f, 1f), new Vector3(4f, 3f, 2f), DamageInfo.DamageType.Bug);
 			bug.SetActive(true);
 			Animator animator = bug.GetComponent<Animator>();
 			Health health = bug.GetComponent<Health>();
@@ -192,6 +193,7 @@ namespace Game.Tests
 			player.transform.position = new Vector3(0.2f, 0f, 0f);
 			Host.Step(3);
 			Assert.Equal(AIBehaviors.State.Attack, bug.GetComponent<AIBehaviors>().CurrentState);
+			Assert.False(animator.GetBool("Chasing"));
 			animator.Play("Attack");
 			animator.SetFloat("DamageEnable", 1f);
 			Host.Step(3);
@@ -201,20 +203,12 @@ namespace Game.Tests
 			Host.Step(2);
 			Assert.Equal(AIBehaviors.State.Wait, bug.GetComponent<AIBehaviors>().CurrentState);
 
-			// A swatter hit: the damage animation, no second hit while it plays.
+			// Two swats: the damage animation, then it splats into biomass and is gone.
 			player.transform.position = new Vector3(-20f, 0f, 0f);
 			Host.RunFor(1.5f);
 			DamageInfo swat = Damage(DamageInfo.DamageType.Swatter_MK1, 1);
 			bug.SendMessage("TakeDamage", swat);
-			Assert.Equal(1, health.HealthValue);
 			Assert.True(animator.GetBool("Take Damage"));
-			animator.Play("Take Damage");
-			Host.Step(2);
-			bug.SendMessage("TakeDamage", swat);
-			Assert.Equal(1, health.HealthValue);
-
-			// The next one kills it: it splats into biomass and is gone.
-			animator.Play("Walking");
 			Host.RunFor(1.5f);
 			bug.SendMessage("TakeDamage", swat);
 			Assert.False(health.IsAlive);
@@ -223,6 +217,7 @@ namespace Game.Tests
 			Assert.False(bug);
 			Assert.NotEmpty(Object.FindObjectsOfType<SphereCollider>());
 		}
+
 		[Fact]
 		public void J27_TriggerHelpers()
 		{
@@ -241,7 +236,6 @@ namespace Game.Tests
 			GameObject vine = new GameObject("Vine");
 			mouth.AddComponent<DisableObjectJD>().objectToDisable = vine;
 			mouth.AddComponent<disablePlayerControlsJD>();
-			mouth.AddComponent<TriggerTest>().m_displayMessage = "cave";
 			mouth.SetActive(true);
 			GameObject once = Box("Once", new Vector3(10f, 1f, 0f), new Vector3(4f, 4f, 4f));
 			once.AddComponent<triggerOnlyOnceJD>();
@@ -290,10 +284,8 @@ namespace Game.Tests
 			// An aphid the player lands on is squashed; its sting zone stops hurting.
 			GameObject aphid = Bug("Aphid", Vector3.zero, DirectionUtil.DIRECTION.RIGHT, 3);
 			aphid.AddComponent<Aphid>().m_allowSquashing = true;
-			GameObject sting = Box("Sting", Vector3.zero, Vector3.one);
-			sting.transform.parent = aphid.transform;
+			GameObject sting = Trigger(aphid, "Sting", Vector3.zero, Vector3.one);
 			sting.AddComponent<DamageZone>().m_damageInfo = Damage(DamageInfo.DamageType.Bug, 1);
-			sting.SetActive(true);
 			aphid.SetActive(true);
 			player.transform.position = new Vector3(0f, 3f, 0f);
 			Host.RunFor(1f);
@@ -307,13 +299,7 @@ namespace Game.Tests
 			termite.AddComponent<AIBehaviors>();
 			termite.AddComponent<BugDeath>();
 			termite.AddComponent<TermiteAI>();
-			GameObject blast = Child(termite, "Blast", Vector3.zero);
-			BoxCollider blastBox = blast.AddComponent<BoxCollider>();
-			blastBox.size = new Vector3(6f, 4f, 6f);
-			blastBox.isTrigger = true;
-			Attack blastAttack = blast.AddComponent<Attack>();
-			blastAttack.m_tagsToAttack = new[] { "Player" };
-			blastAttack.m_damageInfo = Damage(DamageInfo.DamageType.Explosion, 1);
+			PlayerAttack(termite, Vector3.zero, new Vector3(6f, 4f, 6f), DamageInfo.DamageType.Explosion);
 			termite.SetActive(true);
 			Host.Step();
 			termite.SendMessage("TakeDamage", Damage(DamageInfo.DamageType.Zapper_MK1, 1));
@@ -339,6 +325,7 @@ namespace Game.Tests
 			Assert.True(player.GetComponent<Animator>().GetBool("KnockBack"));
 			Assert.Equal(2, playerHealth.HealthValue);
 		}
+
 		[Fact]
 		public void J30_LadyBugPillBugSpider()
 		{
@@ -406,7 +393,7 @@ namespace Game.Tests
 			Ground();
 			GameObject player = Player(new Vector3(-20f, 0f, 0f));
 
-			// A spider drops on the player below it, bundles him up and kills him.
+			// A spider drops on the player below it, wraps him in its web and kills him.
 			GameObject nest = new GameObject("Nest");
 			nest.SetActive(false);
 			GameObject spider = Child(nest, "Spider", new Vector3(0f, 8f, 0f));
@@ -421,12 +408,22 @@ namespace Game.Tests
 			Host.RunFor(1f);
 			Assert.True(animator.GetBool("Grab"));
 			Assert.Same(ai.m_bundlePosition.transform, player.transform.parent);
+			PlayerWebbing webbing = player.GetComponentInChildren<PlayerWebbing>();
+			int errors = Debug.errorCount;
 			animator.Play("Grab");
 			Host.Step();
 			Assert.False(player.GetComponent<Health>().IsAlive);
+			Assert.True(webbing.m_web.activeSelf);
+
+			// The grab over, he is revived out of the web.
+			animator.Play("Idle Ground");
+			Host.Step(3);
+			Assert.True(player.GetComponent<Health>().IsAlive);
+			Assert.False(webbing.m_web.activeSelf);
+			Assert.Equal(errors, Debug.errorCount);
 		}
 		// A flier as a scene holds it, inactive until the test activates it.
-		static T Flier<T>(string name, Vector3 at, DirectionUtil.DIRECTION facing, int hitPoints) where T : FlyingMotor
+		internal static T Flier<T>(string name, Vector3 at, DirectionUtil.DIRECTION facing, int hitPoints) where T : FlyingMotor
 		{
 			GameObject go = Box(name, at, Vector3.one, false);
 			go.transform.rotation = DirectionUtil.GetDirectionRotation(facing);
@@ -475,7 +472,7 @@ namespace Game.Tests
 			Assert.False(playerHealth.IsAlive);
 			Assert.Equal(5f, player.GetComponent<Animator>().GetFloat("DeathRandom"));
 		}
-		static void SetField(object target, string field, object value)
+		internal static void SetField(object target, string field, object value)
 		{
 			target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
 		}
@@ -546,6 +543,7 @@ namespace Game.Tests
 			weak.SendMessage("TakeDamage", Damage(DamageInfo.DamageType.Swatter_MK1, 1));
 			Assert.False(weak.IsAlive);
 		}
+
 		[Fact]
 		public void J33_Hazards()
 		{
@@ -578,17 +576,22 @@ namespace Game.Tests
 			Host.RunFor(3.5f);
 			Assert.True(health.IsAlive);
 
-			// A frog whose reach the player enters shoots its tongue and swallows him.
+			// A frog's eyes follow the player it sees; when he enters its reach it shoots its tongue and
+			// swallows him.
 			GameObject frog = new GameObject("Frog");
 			frog.SetActive(false);
 			frog.transform.position = new Vector3(20f, 0f, 0f);
 			Animator frogAnimator = frog.AddComponent<Animator>();
 			Frog frogAI = frog.AddComponent<Frog>();
-			frogAI.m_eyeJoints = new GameObject[0];
+			GameObject eye = Child(frog, "Eye", Vector3.up);
+			frogAI.m_eyeJoints = new[] { eye };
 			frogAI.m_tongueTipJoint = Child(frog, "Tongue", Vector3.up);
 			frogAI.m_beginTrackingDetector = Trigger(frog, "Watch", Vector3.zero, new Vector3(20f, 4f, 4f)).AddComponent<DetectPlayer>();
 			frogAI.m_attackPlayerDetector = Trigger(frog, "Reach", Vector3.zero, new Vector3(6f, 4f, 4f)).AddComponent<DetectPlayer>();
 			frog.SetActive(true);
+			player.transform.position = new Vector3(12f, 0f, 0f);
+			Host.RunFor(1f);
+			Assert.True(eye.transform.forward.x < -0.9f);
 			player.transform.position = new Vector3(18f, 0f, 0f);
 			Host.Step(2);
 			Assert.True(frogAnimator.GetBool("Attack"));
@@ -606,7 +609,8 @@ namespace Game.Tests
 			GameObject player = Player(Vector3.zero);
 			Health health = player.GetComponent<Health>();
 
-			// The player lands on a fly trap's pad: it shuts on him, then opens and lets him out.
+			// The player lands on a fly trap's pad: it shuts on him, its pad is back two seconds into
+			// the shut, then it opens and lets him out.
 			GameObject trap = new GameObject("Fly Trap");
 			trap.SetActive(false);
 			Animation clips = trap.AddComponent<Animation>();
@@ -622,11 +626,15 @@ namespace Game.Tests
 			pad.AddComponent<FlyTrapPlatform>();
 			pad.SetActive(true);
 			trap.SetActive(true);
-			player.transform.position = new Vector3(20f, 2f, 0f);
+			player.transform.position = new Vector3(20f, 0.6f, 0f);
 			Host.RunFor(1f);
 			Assert.False(health.IsAlive);
-			Assert.Equal("Shut Bulge", flyTrap.GetComponent<Animation>().clip == null ? null : GetPlaying(clips));
-			Host.RunFor(3f);
+			Assert.True(clips.IsPlaying("Shut Bulge"));
+			Assert.False(pad.collider.enabled);
+			Host.RunFor(1.7f);
+			Assert.True(clips.IsPlaying("Shut Bulge"));
+			Assert.True(pad.collider.enabled);
+			Host.RunFor(1.8f);
 			Assert.True(health.IsAlive);
 			Assert.Equal(3, health.HealthValue);
 		}

@@ -65,10 +65,12 @@ namespace Game.Tests
 		[Fact]
 		public void J16_PlayerMovement()
 		{
-			// A wall right of the start, its top 4 up; a trigger at the start turns the player left.
+			// A wall right of the start, its top 4 up, under a high ceiling; a trigger at the start
+			// turns the player left.
 			GameObject player = Level("Level2_Publish", () =>
 			{
 				Box("Wall", new Vector3(1.25f, 2, 0), new Vector3(1.5f, 4, 2), "Terrain");
+				Box("Ceiling", new Vector3(0, 20, 0), new Vector3(20, 1, 4), "Terrain");
 				Box("Face Left", new Vector3(0, 1, 0), Vector3.one, "Default", true).AddComponent<ForceWalkDirectionLeftRightJD>().Left = true;
 			});
 			PlayerPlatformerController ppc = player.GetComponent<PlayerPlatformerController>();
@@ -99,7 +101,8 @@ namespace Game.Tests
 			Host.RunFor(0.2f);
 			Assert.True(player.transform.position.y > firstJump);
 
-			// Falling past the wall's top edge, he grabs the ledge; up and jump climb it.
+			// Falling past the wall's top edge, he grabs the ledge (the ceiling is far above his
+			// head); up and jump climb it.
 			Host.RunFor(1.5f);
 			Assert.True(animator.GetBool("GrabLedge"));
 			Assert.False(Shown(player, "Jetpack Burst"));
@@ -107,6 +110,117 @@ namespace Game.Tests
 			Input.SetButton("Jump", true);
 			Host.Step(2);
 			Assert.True(animator.GetBool("Climb"));
+		}
+
+		// Steps until the condition holds, at most the given seconds.
+		static void Until(System.Func<bool> done, float seconds = 1.5f)
+		{
+			for (float t = 0; t < seconds && !done(); t += Host.frameDeltaTime) Host.Step();
+		}
+
+		[Fact]
+		public void J16_WallSlideAndWallJump()
+		{
+			GameObject player = Level("Level2_Publish", () => Box("Wall", new Vector3(1.25f, 4, 0), new Vector3(1.5f, 8, 2), "Terrain"));
+			PlayerPlatformerController ppc = player.GetComponent<PlayerPlatformerController>();
+			Animator animator = player.GetComponent<Animator>();
+			animator.Play("Base Layer.Idle");
+
+			// A running jump at the tall wall: falling against it, facing it, he slides.
+			Input.SetAxis("Horizontal", 1);
+			Host.RunFor(0.6f);
+			Input.SetButton("Jump", true);
+			Host.RunFor(0.35f);
+			Input.SetButton("Jump", false);
+			Until(() => animator.GetBool("WallSlide"));
+			Assert.True(animator.GetBool("WallSlide"));
+			Vector3 onWall = player.transform.position;
+			Assert.True(onWall.y > 1);
+
+			// Jump again: he springs off up and away from the wall, and faces away once the
+			// wall-jump animation is over.
+			Input.SetAxis("Horizontal", 0);
+			Input.SetButton("Jump", true);
+			Host.Step();
+			Assert.True(animator.GetBool("Wall Jump"));
+			Assert.False(animator.GetBool("WallSlide"));
+			animator.Play("Base Layer.Wall Jump");
+			Host.RunFor(0.3f);
+			Assert.False(animator.GetBool("Wall Jump"));
+			Assert.True(player.transform.position.x < onWall.x - 2);
+			Assert.True(player.transform.position.y > onWall.y);
+			Assert.Equal(DirectionUtil.DIRECTION.RIGHT, ppc.m_direction);
+			animator.Play("Base Layer.Falling");
+			Host.Step(2);
+			Assert.Equal(DirectionUtil.DIRECTION.LEFT, ppc.m_direction);
+			Assert.Equal(DirectionUtil.DIRECTION.LEFT, DirectionUtil.DetectDirection(player));
+		}
+
+		[Fact]
+		public void J16_CrouchZonesShrinkHimAndStopJumps()
+		{
+			// A crouch-only vent in the air ahead, then a tunnel on the ground.
+			GameObject player = Level("Level2_Publish", () =>
+			{
+				Box("Vent", new Vector3(3, 3, 0), new Vector3(2, 6, 4), "Default", true).AddComponent<CrouchTrigger>();
+				Box("Tunnel", new Vector3(16, 0.5f, 0), new Vector3(18, 1, 4), "Default", true).AddComponent<CrouchTrigger>();
+			});
+			CharacterController controller = player.GetComponent<CharacterController>();
+			Animator animator = player.GetComponent<Animator>();
+			animator.Play("Base Layer.Idle");
+
+			Input.SetAxis("Horizontal", 1);
+			Host.RunFor(0.6f);
+			Input.SetButton("Jump", true);
+			Host.RunFor(0.2f);
+			Input.SetButton("Jump", false);
+			Until(() => player.transform.position.x > 3);
+			Assert.Equal(1f, animator.GetLayerWeight(5));
+			Assert.Equal(1f, controller.height);
+			Until(() => player.transform.position.x > 5.5f);
+			Assert.Equal(0f, animator.GetLayerWeight(5));
+			Assert.Equal(2f, controller.height);
+
+			// Landed in the tunnel he is crouched, and jump does nothing.
+			Until(() => animator.GetBool("Grounded"), 2);
+			Assert.Equal(1f, controller.height);
+			Input.SetButton("Jump", true);
+			Host.RunFor(0.3f);
+			Assert.Equal(0f, player.transform.position.y, 2);
+			Assert.False(animator.GetBool("Jump"));
+		}
+
+		[Fact]
+		public void J16_SkidTurnAndAForcedFacingOverhead()
+		{
+			GameObject player = Level("Level2_Publish", () =>
+				Box("Face Right", new Vector3(2, 3, 0), new Vector3(8, 1, 4), "Default", true).AddComponent<ForceWalkDirectionLeftRightJD>());
+			PlayerPlatformerController ppc = player.GetComponent<PlayerPlatformerController>();
+			Animator animator = player.GetComponent<Animator>();
+			animator.Play("Base Layer.Idle");
+
+			// Reversing at full speed skids: he slides on while he turns to face left.
+			Input.SetAxis("Horizontal", 1);
+			Host.RunFor(0.6f);
+			Input.SetAxis("Horizontal", -1);
+			Host.Step();
+			Assert.True(animator.GetBool("Skid"));
+			animator.Play("Base Layer.Skid");
+			Host.RunFor(0.3f);
+			Assert.False(animator.GetBool("Skid"));
+			Assert.Equal(DirectionUtil.DIRECTION.LEFT, ppc.m_direction);
+			Assert.Equal(DirectionUtil.DIRECTION.LEFT, DirectionUtil.DetectDirection(player));
+			Assert.True(player.transform.position.x > 1);
+
+			// Jumping up into a face-right trigger turns him round in the air.
+			animator.Play("Base Layer.Locomotion");
+			Input.SetAxis("Horizontal", 0);
+			Host.RunFor(0.5f);
+			Input.SetButton("Jump", true);
+			Until(() => player.transform.position.y > 1);
+			Host.Step(2);
+			Assert.Equal(DirectionUtil.DIRECTION.RIGHT, ppc.m_direction);
+			Assert.Equal(DirectionUtil.DIRECTION.RIGHT, DirectionUtil.DetectDirection(player));
 		}
 
 		[Fact]
@@ -187,8 +301,13 @@ namespace Game.Tests
 
 			Health health = player.GetComponent<Health>();
 			Animator animator = player.GetComponent<Animator>();
+			Random.seed = 1;
 			player.SendMessage("TakeDamage", new DamageInfo { damageType = DamageInfo.DamageType.Bug, damageAmount = 3, attackingObject = com.gameObject });
 			Assert.False(health.IsAlive);
+			// A bug's kill picks its death animation at random between the first two.
+			float deathRandom = animator.GetFloat("DeathRandom");
+			Assert.InRange(deathRandom, 0f, 1f);
+			Assert.NotEqual(0f, deathRandom);
 			animator.Play("Deaths.Deaths", 3);
 			Host.RunFor(1.1f);
 
@@ -493,10 +612,11 @@ namespace Game.Tests
 			GameObject player = Level();
 			float max = player.GetComponent<PlayerPlatformerController>().m_singleJumpMaxHeight;
 
-			// Holding jump rises at full speed to the maximum, then coasts; a tap only coasts.
+			// Holding jump rises at full speed to the maximum, then coasts as high again under gravity
+			// alone (the disabled cutscene controller adds none); a tap only coasts.
 			float held = JumpPeak(player, 2.0f);
 			float tapped = JumpPeak(player, 0.02f);
-			Assert.InRange(held, max, 2 * max + 0.25f);
+			Assert.InRange(held, 2 * max - 0.25f, 2 * max + 0.25f);
 			Assert.InRange(tapped, 0.5f, held - 0.5f);
 		}
 

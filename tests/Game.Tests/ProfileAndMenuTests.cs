@@ -304,16 +304,21 @@ namespace Game.Tests
 		public void J14_Settings()
 		{
 			Make<QualityOverrides>();
-			Bloom bloom = Make<Bloom>();
-			FastBloom fastBloom = Make<FastBloom>();
+			// a camera kept across the load, with the effects a non-Shield build drops when a level loads
+			GameObject cam = new GameObject("Camera");
+			Bloom bloom = cam.AddComponent<Bloom>();
+			FastBloom fastBloom = cam.AddComponent<FastBloom>();
+			Object.DontDestroyOnLoad(cam);
 			AmbientLightAdjuster ambient = Make<AmbientLightAdjuster>();
 			ambient.ambientLightColor = new Color(0.1f, 0.2f, 0.3f, 1f);
-			CustomGraphics.CheckGraphicsFeatures();
 			Host.Step();
+			Assert.NotNull(GameManager.Instance);
+			Assert.Equal(ambient.ambientLightColor, RenderSettings.ambientLight);
+			Application.LoadLevel("Main Menu");
+			Host.Step(2);
 			Assert.Equal(0, QualitySettings.GetQualityLevel());
 			Assert.True(bloom == null);
 			Assert.True(fastBloom == null);
-			Assert.Equal(ambient.ambientLightColor, RenderSettings.ambientLight);
 		}
 
 		[Fact]

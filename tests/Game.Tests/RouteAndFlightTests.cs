@@ -294,6 +294,11 @@ namespace Game.Tests
 			Host.RunFor(0.5f);
 			Assert.Equal(Vector2.zero, f.m_player.GetComponent<TetheredObjectController>().TrackOffset);
 			Assert.Equal(Vector3.zero, f.m_shake.transform.localPosition);
+
+			// Steering up pitches the flyer by the steer times its pitch amount and maximum: 0.1 up, 20°.
+			Input.SetAxis("Vertical", 0.1f);
+			Host.RunFor(2.5f);
+			Assert.Equal(340f, f.m_player.transform.eulerAngles.x, 0.5f);
 		}
 
 		[Fact]
@@ -331,6 +336,42 @@ namespace Game.Tests
 			// The dead fly ends the chase: the level after it loads.
 			Host.RunFor(2.0f);
 			Assert.Equal("Level2_Outro", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void J36_LockedOnFlyerCatchesUpWithTheFly()
+		{
+			// Locked on while the fly is 40 ahead at its full speed, the flyer closes in behind it.
+			Flight f = StartFlight(30f, 20f, 2);
+			f.m_player.GetComponent<FlightFlyAttackController>().EnterAttackMode();
+			Host.RunFor(2.5f);
+			Near(f.m_boss.transform.position - f.m_boss.transform.forward * 3f, f.m_player.transform.position, 1f);
+		}
+
+		[Fact]
+		public void J36_BossKeepsItsHeadingWhenItDoesNotMove()
+		{
+			// A curve along x and the fly boss set on it facing along it, before the flyer is made.
+			PathFollow tracker = Make<PathFollow>("Tracker");
+			tracker.tag = "Flight Tracker";
+			tracker.m_patrolRoute = Route(Vector3.zero, new Vector3(100f, 0f, 0f));
+			BezierCurveManager curve = Curve("BezierCurve", 0f, 100f);
+			foreach (BezierWaypoint w in curve.m_waypoints)
+				foreach (Transform t in new[] { w.transform, w.m_leftPoint.transform, w.m_rightPoint.transform })
+					t.position = new Vector3(t.position.z, 0f, 0f);
+			FlyBossFlight boss = Make<FlyBossFlight>("Fly Boss");
+			boss.gameObject.AddComponent<Animator>();
+			boss.m_hitImage = new GameObject("Hit");
+			boss.m_startDistanceOnPath = 10f;
+			boss.transform.rotation = Quaternion.LookRotation(Vector3.right);
+			Host.Step();
+			Near(new Vector3(10f, 0f, 0f), boss.transform.position, 0.05f);
+			Near(Vector3.right, boss.transform.forward, 0.001f);
+
+			// Put back on its curve as the flyer respawns at a checkpoint, it still faces along it.
+			boss.RespawnAtCheckpoint(null);
+			Near(new Vector3(20f, 0f, 0f), boss.transform.position, 0.05f);
+			Near(Vector3.right, boss.transform.forward, 0.001f);
 		}
 	}
 }
