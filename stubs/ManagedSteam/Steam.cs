@@ -14,12 +14,11 @@ namespace ManagedSteam
 
 	public static class SteamTypes
 	{
-		public enum Result { OK = 1, Fail = 2, NoConnection = 3 }
+		public enum Result { OK = 1 }
 	}
 
 	public struct StatsGetAchievmentAchievedPercent
 	{
-		public bool result;
 		public float sender;
 	}
 
@@ -105,7 +104,7 @@ namespace ManagedSteam
 				if (UserStatsStored != null) UserStatsStored(v);
 				foreach (string name in stored)
 				{
-					CallbackStructures.UserAchievementStored a = new CallbackStructures.UserAchievementStored(m_steam.AppID, name);
+					CallbackStructures.UserAchievementStored a = new CallbackStructures.UserAchievementStored(m_steam.AppID);
 					if (UserAchievementStored != null) UserAchievementStored(a);
 				}
 			});
@@ -116,7 +115,6 @@ namespace ManagedSteam
 		public StatsGetAchievmentAchievedPercent GetAchievementAchievedPercent(string name)
 		{
 			StatsGetAchievmentAchievedPercent r = new StatsGetAchievmentAchievedPercent();
-			r.result = !string.IsNullOrEmpty(name);
 			r.sender = name != null && m_achieved.Contains(name) ? 100f : 0f;
 			return r;
 		}
@@ -141,8 +139,7 @@ namespace ManagedSteam.CallbackStructures
 	public struct UserAchievementStored
 	{
 		public GameID GameID;
-		public string AchievementName;
-		public UserAchievementStored(GameID gameID, string achievementName) { GameID = gameID; AchievementName = achievementName; }
+		public UserAchievementStored(GameID gameID) { GameID = gameID; }
 	}
 
 	public struct UserStatsStored

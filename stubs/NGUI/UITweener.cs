@@ -11,8 +11,6 @@ public abstract class UITweener : MonoBehaviour
 	float mFactor = 0f;
 	float mDirection = 1f;
 
-	public float factor { get { return mFactor; } }
-
 	public void Reset()
 	{
 		mFactor = 0f;

@@ -21,17 +21,7 @@ namespace UnityEngine
 		public WrapMode wrapMode { get; set; }
 	}
 
-	public sealed class AnimationEvent
-	{
-		public string stringParameter { get; set; }
-		public float floatParameter { get; set; }
-		public int intParameter { get; set; }
-		public Object objectReferenceParameter { get; set; }
-		public string functionName { get; set; }
-		public float time { get; set; }
-		public SendMessageOptions messageOptions { get; set; }
-		public AnimationState animationState { get; internal set; }
-	}
+	public sealed class AnimationEvent { }
 
 	[Serializable]
 	public sealed class AnimationState
@@ -119,7 +109,6 @@ namespace UnityEngine
 		WrapMode m_wrapMode;
 
 		public AnimationClip clip { get { return m_clip; } set { m_clip = value; if (value != null && this[value.name] == null) AddClip(value, value.name); } }
-		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get { return m_wrapMode; } set { m_wrapMode = value; } }
 
 		public AnimationState this[string name] { get { return m_states.Find(s => s.m_name == name); } }
@@ -133,8 +122,6 @@ namespace UnityEngine
 			m_states.RemoveAll(s => s.m_name == newName);
 			m_states.Add(new AnimationState { m_animation = this, m_clip = clip, m_name = newName });
 		}
-		public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.m_name == clipName); }
-		public void RemoveClip(AnimationClip clip) { m_states.RemoveAll(s => s.m_clip == clip); }
 
 		public bool Play() { return Play(PlayMode.StopSameLayer); }
 		public bool Play(PlayMode mode) { return m_clip != null && Play(m_clip.name, mode); }

@@ -11,27 +11,17 @@ namespace UnityEngine
 
 	public struct MatchTargetWeightMask
 	{
-		Vector3 m_PositionXYZWeight;
-		float m_RotationWeight;
-		public MatchTargetWeightMask(Vector3 positionXYZWeight, float rotationWeight) { m_PositionXYZWeight = positionXYZWeight; m_RotationWeight = rotationWeight; }
-		public Vector3 positionXYZWeight { get { return m_PositionXYZWeight; } set { m_PositionXYZWeight = value; } }
-		public float rotationWeight { get { return m_RotationWeight; } set { m_RotationWeight = value; } }
+		public MatchTargetWeightMask(Vector3 positionXYZWeight, float rotationWeight) { }
 	}
 
 	public struct AnimatorStateInfo
 	{
-		internal string m_fullPath;
 		internal int m_nameHash;
 		internal float m_normalizedTime, m_length;
 
 		public int nameHash { get { return m_nameHash; } }
 		public float normalizedTime { get { return m_normalizedTime; } }
 		public float length { get { return m_length; } }
-		public bool IsName(string name)
-		{
-			if (m_fullPath == null) return m_nameHash != 0 && Animator.StringToHash(name) == m_nameHash;
-			return name == m_fullPath || name == m_fullPath.Substring(m_fullPath.IndexOf('.') + 1);
-		}
 	}
 
 	public class Animator : Behaviour
@@ -63,7 +53,6 @@ namespace UnityEngine
 		List<Parameter> m_parameters = new List<Parameter>();
 		float m_speed = 1f, m_clockBase, m_clockAnchor = Time.time;
 
-		public bool applyRootMotion { get; set; }
 		public float speed
 		{
 			get { return m_speed; }
@@ -108,8 +97,6 @@ namespace UnityEngine
 		public int GetInteger(int id) { Parameter p = Param(id, false); return p == null ? 0 : p.i; }
 		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 		public void SetTrigger(int id) { Param(id, true).b = true; }
-		public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-		public void ResetTrigger(int id) { Param(id, true).b = false; }
 		public void SetVector(string name, Vector3 value) { SetVector(StringToHash(name), value); }
 		public void SetVector(int id, Vector3 value) { Param(id, true).v = value; }
 		public Vector3 GetVector(string name) { return GetVector(StringToHash(name)); }
@@ -152,7 +139,7 @@ namespace UnityEngine
 
 		AnimatorStateInfo Info(string path, int hash, float start)
 		{
-			return new AnimatorStateInfo { m_fullPath = path, m_nameHash = hash, m_normalizedTime = hash == 0 && path == null ? 0f : Clock() - start, m_length = 1f };
+			return new AnimatorStateInfo { m_nameHash = hash, m_normalizedTime = hash == 0 && path == null ? 0f : Clock() - start, m_length = 1f };
 		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{

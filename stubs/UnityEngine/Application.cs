@@ -1,5 +1,5 @@
 // Stand-in for Unity's Application (UnityEngine): level loading by the build order of scenes, which the
-// project lists in Levels.txt beside the game, quitting, platform and data paths.
+// project lists in Levels.txt beside the game, quitting, platform and the persistent data path.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,12 +14,7 @@ namespace UnityEngine
 		MetroPlayerX64 = 19, MetroPlayerARM = 20, WP8Player = 21, BB10Player = 22
 	}
 
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; }
-	}
+	public class AsyncOperation : YieldInstruction { }
 
 	public static class Application
 	{
@@ -34,8 +29,6 @@ namespace UnityEngine
 		/// <summary>The platform the game runs on (the host may set it).</summary>
 		public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static string persistentDataPath
 		{
 			get { return s_persistentDataPath ?? (s_persistentDataPath = Path.Combine(AppContext.BaseDirectory, "PersistentData")); }
@@ -58,7 +51,6 @@ namespace UnityEngine
 		public static int levelCount { get { return Levels.Count; } }
 		public static int loadedLevel { get { return s_loadedLevel; } }
 		public static string loadedLevelName { get { return s_loadedLevelName; } }
-		public static bool isLoadingLevel { get { return s_pendingLevel >= 0; } }
 
 		public static void LoadLevel(string name)
 		{
@@ -71,8 +63,6 @@ namespace UnityEngine
 			if (index < 0 || index >= Levels.Count) { Debug.LogError("Level '" + index + "' couldn't be loaded because it has not been added to the build settings."); return; }
 			s_pendingLevel = index;
 		}
-		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation { isDone = true }; }
-		public static AsyncOperation LoadLevelAsync(int index) { LoadLevel(index); return new AsyncOperation { isDone = true }; }
 
 		public static void Quit() { quitRequested = true; }
 
@@ -89,7 +79,6 @@ namespace UnityEngine
 			s_pendingLevel = -1;
 			Host.UnloadScene();
 			SetStartLevel(index);
-			Time.LevelLoaded();
 			Host.Broadcast("OnLevelWasLoaded", index);
 		}
 	}

@@ -46,7 +46,6 @@ namespace UnityEngine
 
 		public AudioClip clip { get { return m_clip; } set { m_clip = value; } }
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public float volume { get { return m_volume; } set { m_volume = Mathf.Clamp01(value); } }
 		public float pitch { get { return m_pitch; } set { Fold(); m_pitch = value; } }

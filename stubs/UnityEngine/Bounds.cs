@@ -1,5 +1,4 @@
 // Stand-in for Unity's Bounds (UnityEngine): an axis-aligned box given by its center and extents.
-using System;
 using System.Globalization;
 
 namespace UnityEngine
@@ -38,16 +37,6 @@ namespace UnityEngine
 			Encapsulate(bounds.max);
 		}
 
-		public void Expand(float amount)
-		{
-			amount *= 0.5f;
-			m_Extents += new Vector3(amount, amount, amount);
-		}
-
-		public void Expand(Vector3 amount)
-		{
-			m_Extents += amount * 0.5f;
-		}
 
 		public bool Contains(Vector3 point)
 		{
@@ -59,45 +48,6 @@ namespace UnityEngine
 		{
 			Vector3 lo = min, hi = max, blo = bounds.min, bhi = bounds.max;
 			return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
-		}
-
-		public bool IntersectRay(Ray ray)
-		{
-			float distance;
-			return IntersectRay(ray, out distance);
-		}
-
-		// distance is where the ray enters the box; negative when the origin is inside it.
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			distance = 0f;
-			Vector3 o = ray.origin, d = ray.direction, lo = min, hi = max;
-			float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
-			for (int i = 0; i < 3; i++)
-			{
-				if (Math.Abs(d[i]) < 1e-8f)
-				{
-					if (o[i] < lo[i] || o[i] > hi[i])
-						return false;
-					continue;
-				}
-				float t0 = (lo[i] - o[i]) / d[i];
-				float t1 = (hi[i] - o[i]) / d[i];
-				if (t0 > t1)
-				{
-					float tmp = t0;
-					t0 = t1;
-					t1 = tmp;
-				}
-				tMin = Math.Max(tMin, t0);
-				tMax = Math.Min(tMax, t1);
-				if (tMin > tMax)
-					return false;
-			}
-			if (tMax < 0f)
-				return false;
-			distance = float.IsNegativeInfinity(tMin) ? 0f : tMin;
-			return true;
 		}
 
 		public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }

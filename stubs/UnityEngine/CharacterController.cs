@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		internal Collider m_Collider;
 		internal Vector3 m_Point, m_Normal, m_MoveDirection;
-		internal float m_MoveLength;
 
 		public Collider collider { get { return m_Collider; } }
 		public GameObject gameObject { get { return m_Collider.gameObject; } }
@@ -19,7 +18,6 @@ namespace UnityEngine
 		public Vector3 point { get { return m_Point; } }
 		public Vector3 normal { get { return m_Normal; } }
 		public Vector3 moveDirection { get { return m_MoveDirection; } }
-		public float moveLength { get { return m_MoveLength; } }
 	}
 
 	public sealed class CharacterController : Collider
@@ -28,14 +26,13 @@ namespace UnityEngine
 		static readonly int[] s_axes = { 1, 0, 2 };
 
 		Vector3 m_center = Vector3.zero, m_velocity;
-		float m_radius = 0.5f, m_height = 2f, m_stepOffset = 0.3f, m_slopeLimit = 45f;
+		float m_radius = 0.5f, m_height = 2f, m_stepOffset = 0.3f;
 		CollisionFlags m_collisionFlags;
 
 		public Vector3 center { get { return m_center; } set { m_center = value; } }
 		public float radius { get { return m_radius; } set { m_radius = value; } }
 		public float height { get { return m_height; } set { m_height = value; } }
 		public float stepOffset { get { return m_stepOffset; } set { m_stepOffset = value; } }
-		public float slopeLimit { get { return m_slopeLimit; } set { m_slopeLimit = value; } }
 		public Vector3 velocity { get { return m_velocity; } }
 		public CollisionFlags collisionFlags { get { return m_collisionFlags; } }
 		public bool isGrounded { get { return (m_collisionFlags & CollisionFlags.Below) != 0; } }
@@ -57,7 +54,6 @@ namespace UnityEngine
 			var hits = new List<ControllerColliderHit>();
 			CollisionFlags flags = CollisionFlags.None;
 			bool wasGrounded = isGrounded;
-			float travelled = 0f;
 			foreach (int axis in s_axes)
 			{
 				float d = motion[axis];
@@ -66,7 +62,6 @@ namespace UnityEngine
 				float allowed = Sweep(solids, axis, d, blockers);
 				if (blockers.Count > 0 && axis != 1 && (wasGrounded || (flags & CollisionFlags.Below) != 0)) StepUp(solids, axis, d, blockers, ref allowed);
 				Shift(axis, Math.Sign(d) * allowed);
-				travelled += Math.Max(allowed, 0f);
 				if (blockers.Count == 0) continue;
 				flags |= axis != 1 ? CollisionFlags.Sides : d < 0f ? CollisionFlags.Below : CollisionFlags.Above;
 				Bounds b = WorldBounds();
@@ -76,7 +71,7 @@ namespace UnityEngine
 					Vector3 n = Vector3.zero, point = Vector3.Max(o.min, Vector3.Min(o.max, b.center));
 					n[axis] = d > 0f ? -1f : 1f;
 					point[axis] = d > 0f ? o.min[axis] : o.max[axis];
-					hits.Add(new ControllerColliderHit { m_Collider = c, m_Point = point, m_Normal = n, m_MoveDirection = direction, m_MoveLength = travelled });
+					hits.Add(new ControllerColliderHit { m_Collider = c, m_Point = point, m_Normal = n, m_MoveDirection = direction });
 				}
 			}
 			m_collisionFlags = flags;

@@ -4,12 +4,9 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		internal Vector3 m_Point, m_Normal;
-		internal Collider m_ThisCollider, m_OtherCollider;
 
 		public Vector3 point { get { return m_Point; } }
 		public Vector3 normal { get { return m_Normal; } }
-		public Collider thisCollider { get { return m_ThisCollider; } }
-		public Collider otherCollider { get { return m_OtherCollider; } }
 	}
 
 	public class Collision

@@ -58,7 +58,6 @@ namespace UnityEngine
 				Host.EnabledChanged(this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_enabled && m_gameObject.activeInHierarchy; } }
 	}
 
 	public class YieldInstruction { }
@@ -73,7 +72,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour m_owner;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
-		internal string m_methodName;
 		internal bool m_done;
 		internal object m_waitingOn;
 		internal float m_resumeAt;
@@ -84,21 +82,15 @@ namespace UnityEngine
 		internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
 		internal readonly List<Host.PendingInvoke> m_invokes = new List<Host.PendingInvoke>();
 
-		public bool useGUILayout { get; set; }
 		public static void print(object message) { Debug.Log(message); }
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			object r = Messages.Invoke(this, methodName, value, true);
-			return r is IEnumerator e ? Host.StartCoroutine(this, e, methodName) : null;
+			return r is IEnumerator e ? Host.StartCoroutine(this, e) : null;
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in m_coroutines) if (c.m_methodName == methodName) c.m_done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in m_coroutines) if (c.m_stack.Contains(routine)) c.m_done = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_done = true; }
-		public void StopAllCoroutines() { foreach (Coroutine c in m_coroutines) c.m_done = true; }
 
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
@@ -107,7 +99,5 @@ namespace UnityEngine
 		}
 		public void CancelInvoke() { m_invokes.Clear(); }
 		public void CancelInvoke(string methodName) { m_invokes.RemoveAll(i => i.m_method == methodName); }
-		public bool IsInvoking() { return m_invokes.Count > 0; }
-		public bool IsInvoking(string methodName) { return m_invokes.Exists(i => i.m_method == methodName); }
 	}
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
 		public GUIStyle box = new GUIStyle { name = "box" };
 		public GUIStyle label = new GUIStyle { name = "label" };
 		public GUIStyle button = new GUIStyle { name = "button" };
-		public GUIStyle textArea = new GUIStyle { name = "textarea" };
 	}
 
 	public sealed class GUILayoutOption { internal GUILayoutOption() { } }

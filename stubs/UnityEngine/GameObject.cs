@@ -35,7 +35,6 @@ namespace UnityEngine
 		public bool activeSelf { get { return m_activeSelf; } }
 		public bool activeInHierarchy { get { return m_activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public bool isStatic { get; set; }
 		public bool CompareTag(string tag) { return m_tag == tag; }
 
 		public void SetActive(bool value)
@@ -49,10 +48,6 @@ namespace UnityEngine
 				bool was = before[i++], now = g.activeInHierarchy;
 				if (was != now) Host.ActivationChanged(g, now);
 			}
-		}
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (GameObject g in SelfAndDescendants().ToList()) g.SetActive(state);
 		}
 
 		internal IEnumerable<GameObject> SelfAndDescendants()

@@ -194,9 +194,9 @@ namespace UnityEngine
 				}
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine co = new Coroutine { m_owner = owner, m_methodName = name };
+			Coroutine co = new Coroutine { m_owner = owner };
 			co.m_stack.Push(routine);
 			owner.m_coroutines.Add(co);
 			Advance(co);

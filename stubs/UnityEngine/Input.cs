@@ -1,7 +1,6 @@
 // Stand-in for Unity's Input (UnityEngine): keys, named buttons, axes, mouse and touches set by the host
 // (stand-in-only setters); Down/Up are derived per frame as Unity does.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -21,9 +20,6 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
-		public float deltaTime;
-		public int tapCount;
 		public TouchPhase phase;
 	}
 
@@ -39,7 +35,6 @@ namespace UnityEngine
 		// ---- the host's side ----
 		public static void SetKey(KeyCode key, bool down) { Set("key:" + key, down); }
 		public static void SetButton(string buttonName, bool down) { Set("button:" + buttonName, down); }
-		public static void SetMouseButton(int button, bool down) { Set("mouse:" + button, down); }
 		public static void SetAxis(string axisName, float value) { s_axes[axisName] = value; }
 		public static void SetTouches(params Touch[] touches) { s_touches = touches ?? new Touch[0]; }
 		static void Set(string id, bool down) { if (down) s_held.Add(id); else s_held.Remove(id); }
@@ -67,16 +62,9 @@ namespace UnityEngine
 		public static bool GetButton(string buttonName) { return Held("button:" + buttonName); }
 		public static bool GetButtonDown(string buttonName) { return Down("button:" + buttonName); }
 		public static bool GetButtonUp(string buttonName) { return Up("button:" + buttonName); }
-		public static bool GetMouseButton(int button) { return Held("mouse:" + button); }
-		public static bool GetMouseButtonDown(int button) { return Down("mouse:" + button); }
-		public static bool GetMouseButtonUp(int button) { return Up("mouse:" + button); }
 		public static float GetAxis(string axisName) { float v; return s_axes.TryGetValue(axisName, out v) ? v : 0f; }
-		public static float GetAxisRaw(string axisName) { float v = GetAxis(axisName); return v > 0 ? 1f : v < 0 ? -1f : 0f; }
-		public static bool anyKey { get { return s_thisFrame.Count > 0; } }
-		public static bool anyKeyDown { get { return s_thisFrame.Any(id => !s_lastFrame.Contains(id)); } }
 		public static int touchCount { get { return s_touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
 		public static Touch GetTouch(int index) { return s_touches[index]; }
-		public static bool multiTouchEnabled { get; set; }
 	}
 }

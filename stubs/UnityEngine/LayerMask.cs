@@ -25,6 +25,5 @@ namespace UnityEngine
 			s_layers.Add(layerName);
 			return s_layers.Count - 1;
 		}
-		public static string LayerToName(int layer) { return layer >= 0 && layer < s_layers.Count ? s_layers[layer] : ""; }
 	}
 }

@@ -67,7 +67,7 @@ namespace UnityEngine
 		{
 			if (!Has(target.GetType(), name)) return false;
 			object r = Invoke(target, name, args.Length > 0 ? args[0] : null, args.Length > 0);
-			if (r is IEnumerator e) Host.StartCoroutine(target, e, name);
+			if (r is IEnumerator e) Host.StartCoroutine(target, e);
 			return true;
 		}
 
@@ -83,7 +83,7 @@ namespace UnityEngine
 					if (mb == null || mb.m_destroyed || !Has(mb.GetType(), name)) continue;
 					received = true;
 					object r = Invoke(mb, name, value, true);
-					if (r is IEnumerator e) Host.StartCoroutine(mb, e, name);
+					if (r is IEnumerator e) Host.StartCoroutine(mb, e);
 				}
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)

@@ -261,7 +261,7 @@ namespace UnityEngine
 			int axis = 0;
 			for (int i = 1; i < 3; i++) if (hi[i] - lo[i] < hi[axis] - lo[axis]) axis = i;
 			n[axis] = a.center[axis] >= b.center[axis] ? 1f : -1f;
-			var contact = new ContactPoint { m_Point = (lo + hi) * 0.5f, m_Normal = n, m_ThisCollider = self, m_OtherCollider = other };
+			var contact = new ContactPoint { m_Point = (lo + hi) * 0.5f, m_Normal = n };
 			return new Collision { m_Collider = other, m_Rigidbody = other.attachedRigidbody, m_Contacts = new[] { contact } };
 		}
 	}

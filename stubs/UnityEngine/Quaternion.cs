@@ -202,14 +202,6 @@ namespace UnityEngine
 				(float)(a * from.z + b * to.z), (float)(a * from.w + b * to.w)));
 		}
 
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f)
-				return to;
-			return SlerpUnclamped(from, to, Mathf.Min(1f, maxDegreesDelta / angle));
-		}
-
 		static Quaternion Normalized(Quaternion q)
 		{
 			float n = Mathf.Sqrt(Dot(q, q));

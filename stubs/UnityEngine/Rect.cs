@@ -18,11 +18,6 @@ namespace UnityEngine
 			m_Height = height;
 		}
 
-		public static Rect MinMaxRect(float left, float top, float right, float bottom)
-		{
-			return new Rect(left, top, right - left, bottom - top);
-		}
-
 		public float x { get { return m_XMin; } set { m_XMin = value; } }
 		public float y { get { return m_YMin; } set { m_YMin = value; } }
 		public float width { get { return m_Width; } set { m_Width = value; } }

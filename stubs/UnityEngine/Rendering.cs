@@ -59,9 +59,6 @@ namespace UnityEngine
 	{
 		Vector3[] m_positions = new Vector3[0];
 
-		public bool useWorldSpace { get; set; } = true;
-		public float startWidth { get; private set; } = 1f;
-		public float endWidth { get; private set; } = 1f;
 		// Stand-in only: the number of vertices set by SetVertexCount.
 		public int positionCount { get { return m_positions.Length; } }
 		public void SetVertexCount(int count) { Array.Resize(ref m_positions, Math.Max(0, count)); }
@@ -72,7 +69,6 @@ namespace UnityEngine
 		}
 		// Stand-in only: the vertex set by SetPosition.
 		public Vector3 GetPosition(int index) { return m_positions[index]; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 	}
 
 	public class Shader : Object
@@ -133,9 +129,6 @@ namespace UnityEngine
 		public bool HasProperty(string propertyName) { return Find(propertyName, false) != null; }
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
 		public void SetFloat(string propertyName, float value) { Find(propertyName, true).f = value; }
 		public float GetFloat(string propertyName) { Property p = Find(propertyName, false); return p == null ? 0f : p.f; }
@@ -203,8 +196,6 @@ namespace UnityEngine
 		public bool enableEmission { get; set; } = true;
 		public float emissionRate { get; set; } = 10f;
 		public bool isPlaying { get { return m_state == State.Playing || m_state == State.Initial && playOnAwake && gameObject.activeInHierarchy; } }
-		public bool isPaused { get { return m_state == State.Paused; } }
-		public bool isStopped { get { return !isPlaying && !isPaused; } }
 
 		IEnumerable<ParticleSystem> Systems(bool withChildren) { return withChildren ? gameObject.GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
 		public void Play() { Play(true); }

@@ -5,12 +5,11 @@ namespace UnityEngine
 {
 	public sealed class Rigidbody : Component
 	{
-		Vector3 m_velocity, m_angularVelocity;
+		Vector3 m_velocity;
 		float m_mass = 1f, m_drag;
 		bool m_isKinematic, m_useGravity = true, m_freezeRotation;
 
 		public Vector3 velocity { get { return m_velocity; } set { m_velocity = value; } }
-		public Vector3 angularVelocity { get { return m_angularVelocity; } set { m_angularVelocity = value; } }
 		public float mass { get { return m_mass; } set { m_mass = value; } }
 		public float drag { get { return m_drag; } set { m_drag = value; } }
 		public bool isKinematic { get { return m_isKinematic; } set { m_isKinematic = value; } }

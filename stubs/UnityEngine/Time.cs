@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		static float s_time, s_deltaTime, s_fixedTime, s_realtime, s_levelLoadTime;
+		static float s_time, s_deltaTime, s_fixedTime, s_realtime;
 		static bool s_inFixedStep;
 		static int s_frameCount;
 
@@ -13,15 +13,13 @@ namespace UnityEngine
 
 		public static float time { get { return s_inFixedStep ? s_fixedTime : s_time; } }
 		public static float deltaTime { get { return s_inFixedStep ? fixedDeltaTime : s_deltaTime; } }
-		public static float smoothDeltaTime { get { return s_deltaTime; } }
 		public static float fixedTime { get { return s_fixedTime; } }
 		public static float realtimeSinceStartup { get { return s_realtime; } }
-		public static float timeSinceLevelLoad { get { return s_time - s_levelLoadTime; } }
 		public static int frameCount { get { return s_frameCount; } }
 
 		internal static void ResetClock()
 		{
-			s_time = s_deltaTime = s_fixedTime = s_realtime = s_levelLoadTime = 0f;
+			s_time = s_deltaTime = s_fixedTime = s_realtime = 0f;
 			s_frameCount = 0;
 			s_inFixedStep = false;
 			timeScale = 1f;
@@ -42,6 +40,5 @@ namespace UnityEngine
 			return true;
 		}
 		internal static void EndFixedStep() { s_inFixedStep = false; }
-		internal static void LevelLoaded() { s_levelLoadTime = s_time; }
 	}
 }

@@ -12,19 +12,6 @@ public abstract class USEventBase : MonoBehaviour
 	public float FireTime { get { return firetime; } set { firetime = value; } }
 	public float Duration { get { return duration; } set { duration = value; } }
 
-	public USSequencer Sequence
-	{
-		get
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				USSequencer s = t.GetComponent<USSequencer>();
-				if (s != null) return s;
-			}
-			return null;
-		}
-	}
-
 	// The object of the timeline container this event sits in.
 	public GameObject AffectedObject
 	{

@@ -1,16 +1,14 @@
-// Stand-in for uSequencer's event attributes: the editor menu path and the display name of an event class.
+// Stand-in for uSequencer's event attributes: they mark an event class with its editor menu path and display name (nothing reads them here).
 using System;
 
 [AttributeUsage(AttributeTargets.Class)]
 public class USequencerEventAttribute : Attribute
 {
-	public string EventPath { get; private set; }
-	public USequencerEventAttribute(string eventPath) { EventPath = eventPath; }
+	public USequencerEventAttribute(string eventPath) { }
 }
 
 [AttributeUsage(AttributeTargets.Class)]
 public class USequencerFriendlyNameAttribute : Attribute
 {
-	public string FriendlyName { get; private set; }
-	public USequencerFriendlyNameAttribute(string friendlyName) { FriendlyName = friendlyName; }
+	public USequencerFriendlyNameAttribute(string friendlyName) { }
 }
