@@ -248,6 +248,21 @@ namespace Game.Tests
 			UILabel eggs = Label("Eggs");
 			eggs.gameObject.AddComponent<FlyEggsOutput>();
 			Assert.Equal("1 of 5", eggs.text);
+
+			// A drop with a vacuum that comes into the field the player carries is drawn in at its
+			// speed and collected half a unit from the field's centre.
+			new GameObject("Main Camera", typeof(Camera), typeof(SideScrollerCamera)).tag = "MainCamera";
+			new GameObject("Ground", typeof(BoxCollider)).GetComponent<BoxCollider>().size = new Vector3(100, 1, 4);
+			gm.CreatePlayer(new Vector3(0, 0.5f, 0), PlayerStateManager.PlayerType.Platformer, CharacterType.Zak);
+			Collectible drop = MakeCollectible(Collectible.Type.Biomass, 5);
+			drop.gameObject.AddComponent<Rigidbody>();
+			drop.transform.position = new Vector3(3.5f, 1.5f, 0);
+			SetField(drop.gameObject.AddComponent<Vacuum>(), "m_speed", 5f);
+			Host.RunFor(0.3f);
+			Assert.True(drop && drop.transform.position.x < 2.5f);
+			Host.RunFor(0.3f);
+			Assert.False(drop);
+			Assert.Equal(30, gm.TotalBiomassCount);
 		}
 
 		[Fact]
@@ -285,6 +300,12 @@ namespace Game.Tests
 			Assert.False(score.activeSelf);
 			Assert.Equal(9, gm.LevelIndex);
 			Assert.Equal(0, gm.TotalBiomassCount);
+
+			// The plain level-end screen's Next button goes back to the hub.
+			Make<LevelEnd>();
+			GUI.Click("Next");
+			Host.Step();
+			Assert.Equal("Level Hub", Application.loadedLevelName);
 		}
 
 		[Fact]
@@ -354,6 +375,47 @@ namespace Game.Tests
 			go.SetActive(false);
 			Assert.True(controls.activeSelf);
 			Assert.False(skip.activeSelf);
+		}
+
+		[Fact]
+		public void J37_SequenceHelpers()
+		{
+			// A tap on the intro screen shows the skip button, the next one hides it.
+			GameObject skip = Go("Skip");
+			IntroSceneTapScreen tapScreen = Make<IntroSceneTapScreen>();
+			tapScreen.skipButton = skip;
+			Host.Step();
+			Assert.False(skip.activeSelf);
+			tapScreen.SendMessage("OnTap", new TapGesture());
+			Assert.True(skip.activeSelf);
+			tapScreen.SendMessage("OnTap", new TapGesture());
+			Assert.False(skip.activeSelf);
+
+			// A sequence plays when its holder is first enabled and slows over its first five seconds.
+			USSequencer sequence = Make<USSequencer>("Sequence");
+			sequence.Duration = 20f;
+			GameObject holder = Go("Holder", false);
+			holder.AddComponent<PlaySequenceOnEnable>().sequence = sequence;
+			Make<AlterPlaybackForASequence>().sequence = sequence;
+			holder.SetActive(true);
+			Assert.True(sequence.IsPlaying);
+			Host.RunFor(0.5f);
+			Assert.Equal(0.5f, sequence.PlaybackRate, 1);
+			Host.RunFor(5f);
+			float rate = sequence.PlaybackRate;
+			Host.RunFor(1f);
+			Assert.Equal(rate, sequence.PlaybackRate);
+
+			// The trigger that played a cutscene goes, with the objects listed beside it.
+			GameObject trigger = Go("Cutscene Trigger");
+			trigger.AddComponent<SequenceTrigger>();
+			GameObject blocker = Go("Blocker");
+			trigger.AddComponent<RemoveCutscenePlayTrigger>().m_objectsToDisable = new[] { blocker };
+			Host.Step();
+			trigger.SendMessage("RemoveTrigger");
+			Host.Step();
+			Assert.Null(trigger.GetComponent<SequenceTrigger>());
+			Assert.False(blocker.activeSelf);
 		}
 
 		[Fact]

@@ -299,6 +299,43 @@ namespace Game.Tests
 			Input.SetAxis("Vertical", 0.1f);
 			Host.RunFor(2.5f);
 			Assert.Equal(340f, f.m_player.transform.eulerAngles.x, 0.5f);
+
+			// Through a no-control zone the flyer banks by its angle, ignores the stick and widens
+			// the view to boost; past it, the stick steers again.
+			Object.Destroy(wall);
+			TriggerDisableControl zone = Trigger<TriggerDisableControl>(f.m_tracker.transform.position + new Vector3(0, 0, 50), new Vector3(40, 40, 100));
+			zone.m_bankingAngle = 30f;
+			Host.RunFor(1.0f);
+			Assert.InRange(f.m_player.transform.eulerAngles.z, 25f, 30.1f);
+			Assert.InRange((f.m_player.transform.eulerAngles.x + 180f) % 360f, 177f, 183f);
+			Assert.True(f.m_camera.fieldOfView > 85f);
+			Host.RunFor(2.0f);
+			Assert.Equal(340f, f.m_player.transform.eulerAngles.x, 1f);
+			Assert.InRange((f.m_player.transform.eulerAngles.z + 180f) % 360f, 179f, 181f);
+		}
+
+		[Fact]
+		public void J35_BoostMeterFollowsTheFuel()
+		{
+			// The meter reads 1 less the fuel: four pickups on the line fill the tank to 0.8 and
+			// the meter, eased down to 0.2, shows the high mark alone.
+			Flight f = StartFlight(1000f, 20f, 10);
+			BoostUI meter = Make<BoostUI>("Boost Meter");
+			UISlider slider = meter.gameObject.AddComponent<UISlider>();
+			meter.lowHeatIndicator = new GameObject("Low");
+			meter.medHeatIndicator = new GameObject("Med");
+			meter.highHeatIndicator = new GameObject("High");
+			ReappearTimer pickups = Make<ReappearTimer>("Boost Pickups");
+			for (int i = 1; i <= 4; i++)
+				Trigger<BoostRefill>(new Vector3(0, 0, 20 * i), new Vector3(4, 4, 4)).transform.parent = pickups.transform;
+			Host.Step();
+			Assert.True(meter.lowHeatIndicator.activeSelf && !meter.highHeatIndicator.activeSelf);
+
+			Host.RunFor(3.0f);
+			Assert.Equal(0.8f, f.m_player.GetComponent<PlayerFlyChaseController>().GetBoostLevel(), 3);
+			Assert.Equal(0.2f, slider.sliderValue, 0.02f);
+			Assert.True(meter.highHeatIndicator.activeSelf);
+			Assert.False(meter.lowHeatIndicator.activeSelf || meter.medHeatIndicator.activeSelf);
 		}
 
 		[Fact]
@@ -346,6 +383,27 @@ namespace Game.Tests
 			f.m_player.GetComponent<FlightFlyAttackController>().EnterAttackMode();
 			Host.RunFor(2.5f);
 			Near(f.m_boss.transform.position - f.m_boss.transform.forward * 3f, f.m_player.transform.position, 1f);
+		}
+
+		[Fact]
+		public void J36_CurveSelectorsPickTheFlysNextCurve()
+		{
+			// A selector zone the fly meets sends it to a short curve 50 to its right; that curve's
+			// own selector sends it on to one 50 to its left as it runs off the end.
+			Flight f = StartFlight(1000f, 20f, 10);
+			BezierCurveManager right = Curve("Right", 1000f, 1040f), left = Curve("Left", 1040f, 2000f);
+			foreach (BezierCurveManager curve in new[] { right, left })
+				foreach (BezierWaypoint w in curve.m_waypoints)
+					foreach (Transform t in new[] { w.transform, w.m_leftPoint.transform, w.m_rightPoint.transform })
+						t.position += new Vector3(curve == right ? 50f : -50f, 0f, 0f);
+			System.Reflection.FieldInfo curves = typeof(BezierCurveSelector).GetField("m_curves", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			curves.SetValue(Trigger<BezierCurveSelector>(f.m_boss.transform.position, new Vector3(4, 4, 4)), new[] { right });
+			curves.SetValue(right.gameObject.AddComponent<BezierCurveSelector>(), new[] { left });
+
+			Host.RunFor(1.0f);
+			Assert.True(f.m_boss.transform.position.x > 10f && f.m_boss.transform.forward.x > 0.5f);
+			Host.RunFor(2.0f);
+			Assert.True(f.m_boss.transform.forward.x < -0.5f);
 		}
 
 		[Fact]
