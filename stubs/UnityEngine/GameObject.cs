@@ -121,8 +121,8 @@ namespace UnityEngine
 				string[] parts = name.TrimStart('/').Split('/');
 				foreach (GameObject root in Host.SceneObjects().Where(g => g.transform.parent == null && g.activeInHierarchy && g.name == parts[0]))
 				{
-					Transform t = root.transform.Find(string.Join("/", parts.Skip(1)));
 					if (parts.Length == 1) return root;
+					Transform t = root.transform.Find(string.Join("/", parts.Skip(1)));
 					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 				}
 				return null;

@@ -16,8 +16,6 @@ namespace UnityEngine
 		static readonly List<(Object obj, float at)> s_pendingDestroy = new List<(Object, float)>();
 		static readonly List<Coroutine> s_endOfFrame = new List<Coroutine>();
 		static readonly List<Coroutine> s_fixed = new List<Coroutine>();
-		internal static Action s_physicsStep;
-		internal static Action s_onGUI;
 
 		/// <summary>Seconds a frame lasts (before Time.timeScale).</summary>
 		public static float frameDeltaTime = 1f / 60f;
@@ -54,7 +52,7 @@ namespace UnityEngine
 			while (Time.NextFixedStep())
 			{
 				ForEachScript("FixedUpdate");
-				if (s_physicsStep != null) s_physicsStep();
+				Physics.Step();
 				Resume(s_fixed);
 				Time.EndFixedStep();
 			}
@@ -66,7 +64,6 @@ namespace UnityEngine
 			RunStarts();
 			ForEachScript("LateUpdate");
 			ForEachScript("OnGUI");
-			if (s_onGUI != null) s_onGUI();
 			Resume(s_endOfFrame);
 			ProcessDestroys();
 			Application.ProcessLevelLoad();

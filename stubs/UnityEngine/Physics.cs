@@ -16,14 +16,7 @@ namespace UnityEngine
 
 		public static Vector3 gravity { get; set; } = s_defaultGravity;
 
-#pragma warning disable CA2255
-		[System.Runtime.CompilerServices.ModuleInitializer]
-#pragma warning restore CA2255
-		internal static void Install()
-		{
-			Host.s_physicsStep = Step;
-			Host.s_resetHooks.Add(() => { s_ignored.Clear(); s_triggers.Clear(); s_collisions.Clear(); gravity = s_defaultGravity; });
-		}
+		static Physics() { Host.s_resetHooks.Add(() => { s_ignored.Clear(); s_triggers.Clear(); s_collisions.Clear(); gravity = s_defaultGravity; }); }
 
 		// ---- queries ----
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
@@ -196,7 +189,7 @@ namespace UnityEngine
 		static bool IsBody(Collider c) { return c is CharacterController || c.attachedRigidbody != null; }
 		static bool IsDynamic(Rigidbody rb) { return rb != null && !rb.isKinematic; }
 
-		static void Step()
+		internal static void Step()
 		{
 			List<Collider> all = LiveColliders();
 			var boxes = all.ConvertAll(c => c.WorldBounds());
