@@ -29,6 +29,8 @@ public class GameManager : MonoBehaviour
 	public HUDManager m_hudManager;
 	// Shown by ShowScore at the end of a level, with its CharacterScoreStates.
 	public GameObject m_scoreScreen;
+	// Shown while the game is paused, with its resume, level select and exit buttons.
+	public GameObject m_pausePanel;
 
 	// The AudioManager's volume categories, set up at the start.
 	public string[] m_volumeCategories;
@@ -393,6 +395,7 @@ public class GameManager : MonoBehaviour
 		m_state = GameState.Paused;
 		Time.timeScale = 0.0f;
 		m_audioManager.PauseAll();
+		NGUITools.SetActive( m_pausePanel, true );
 		SendToAll( "OnPause" );
 	}
 
@@ -406,6 +409,7 @@ public class GameManager : MonoBehaviour
 		m_state = GameState.Play;
 		Time.timeScale = 1.0f;
 		m_audioManager.UnpauseAll();
+		NGUITools.SetActive( m_pausePanel, false );
 		SendToAll( "OnResume" );
 	}
 

@@ -139,34 +139,41 @@ namespace Game.Tests
 		[Fact]
 		public void J13_PauseAndExit()
 		{
+			// The HUD's menu button pauses; the GUI's pause panel and its buttons resume or leave.
 			GameManager gm = StartLevel("Level1_Publish");
+			gm.TurnGUICamOn();
+			gm.HUDManager.SetHUDState(HUDManager.HUDState.Platformer);
 			PauseListener listener = Make<PauseListener>();
-			GameObject pausePanel = Go("Pause Panel"), exitPanel = Go("Exit Panel", false);
-			ExitLevelAction exit = Make<ExitLevelAction>();
-			ExitNOAction no = Make<ExitNOAction>();
-			ExitYESAction yes = Make<ExitYESAction>();
-			exit.PausePanel = no.PausePanel = yes.PausePanel = pausePanel;
-			exit.ExitPanel = no.ExitPanel = yes.ExitPanel = exitPanel;
-			yes.mainMenuName = "Main Menu";
+			GameObject camera = gm.m_GUI.transform.Find("GUI Camera").gameObject;
+			GameObject pausePanel = Child(camera, "Pause Panel"), exitPanel = Child(camera, "Exit Panel");
+			GameObject menu = Child(camera, "HUD/Platformer HUD/Menu Button");
 
-			Make<MenuButtonAction>().SendMessage("OnClick");
+			menu.SendMessage("OnClick");
 			Assert.Equal(GameManager.GameState.Paused, gm.State);
 			Assert.Equal(1, listener.m_pauses);
 			Assert.True(AudioListener.pause);
+			Assert.True(pausePanel.activeInHierarchy);
 			float time = Time.time;
 			Host.Step(5);
 			Assert.Equal(time, Time.time);
-
-			exit.SendMessage("OnClick");
-			Assert.True(exitPanel.activeSelf && !pausePanel.activeSelf);
-			no.SendMessage("OnClick");
-			Assert.True(!exitPanel.activeSelf && pausePanel.activeSelf);
-			exit.SendMessage("OnClick");
-			yes.SendMessage("OnClick");
+			Child(pausePanel, "Resume Button").SendMessage("OnClick");
 			Assert.Equal(GameManager.GameState.Play, gm.State);
-			Assert.Equal(1, listener.m_resumes);
+			Assert.False(pausePanel.activeSelf);
+			Host.Step();
+			Assert.True(Time.time > time);
+
+			menu.SendMessage("OnClick");
+			Child(pausePanel, "Exit Button").SendMessage("OnClick");
+			Assert.True(exitPanel.activeInHierarchy && !pausePanel.activeSelf);
+			Child(exitPanel, "No Button").SendMessage("OnClick");
+			Assert.True(!exitPanel.activeSelf && pausePanel.activeInHierarchy);
+			Child(pausePanel, "Exit Button").SendMessage("OnClick");
+			Child(exitPanel, "Yes Button").SendMessage("OnClick");
+			Assert.Equal(GameManager.GameState.Play, gm.State);
+			Assert.Equal(2, listener.m_resumes);
 			Assert.Equal(1f, Time.timeScale);
 			Assert.False(AudioListener.pause);
+			Assert.False(pausePanel.activeSelf || exitPanel.activeSelf);
 			Host.Step();
 			Assert.Equal("Main Menu", Application.loadedLevelName);
 
@@ -187,6 +194,7 @@ namespace Game.Tests
 		[Fact]
 		public void PauseRefusedWhenNotAllowed()
 		{
+			// A scene that disables pause refuses it; a level loaded after it pauses again.
 			GameManager gm = StartLevel("Level1_Publish");
 			PauseListener listener = Make<PauseListener>();
 			Make<DisablePauseOnEnable>();
@@ -194,6 +202,10 @@ namespace Game.Tests
 			Assert.Equal(GameManager.GameState.Play, gm.State);
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Equal(0, listener.m_pauses);
+
+			StartLevel("Level2_Publish");
+			Make<MenuButtonAction>().SendMessage("OnClick");
+			Assert.Equal(GameManager.GameState.Paused, gm.State);
 		}
 
 		[Fact]
@@ -344,8 +356,9 @@ namespace Game.Tests
 		[Fact]
 		public void J37_CutsceneControl()
 		{
+			// No player in the scene: the HUD is off, the skip button still shows.
 			GameManager gm = StartLevel("Level1_Publish");
-			gm.TurnGUICamOn();
+			gm.HUDManager.EnableHUD(false);
 			USSequencer sequence = Make<USSequencer>("Intro");
 			sequence.Duration = 10f;
 			GameObject controls = Go("Player Controls");
@@ -370,7 +383,7 @@ namespace Game.Tests
 			Assert.Equal(8f, sequence.RunningTime, 3);
 			Assert.False(skip.activeSelf);
 			Make<TapOnOffSkipCutsceneButton>().SendMessage("OnTap", new TapGesture());
-			Assert.True(skip.activeSelf);
+			Assert.True(skip.activeInHierarchy);
 
 			go.SetActive(false);
 			Assert.True(controls.activeSelf);
