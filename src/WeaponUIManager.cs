@@ -276,6 +276,17 @@ public class WeaponUIManager : MonoBehaviour
         SetWeaponInfo();
     }
 
+    // The confirm panel's Yes and No buttons.
+    public void ConfirmPurchase()
+    {
+        FinishPurchase(true);
+    }
+
+    public void CancelPurchase()
+    {
+        FinishPurchase(false);
+    }
+
     public void IssueWarning(WarningType warningType)
     {
         NGUITools.SetActive(m_weaponSelectRoot, false);

@@ -81,8 +81,7 @@ namespace Game.Tests
 			Assert.False(browser.m_lockedImage.activeSelf);
 			Assert.True(browser.m_timeLabelGrp.activeSelf);
 			Assert.Equal("00:01", browser.m_timeLabel.text);
-			Assert.StartsWith("3 ", browser.m_bugEggsLabel.text);
-			Assert.EndsWith(" 5", browser.m_bugEggsLabel.text);
+			Assert.Equal("3 of 5", browser.m_bugEggsLabel.text);
 			Assert.True(browser.GoldenLarvaes[0].activeSelf);
 			Assert.True(browser.GoldenLarvaes[1].activeSelf);
 			Assert.False(browser.GoldenLarvaes[2].activeSelf);

@@ -431,6 +431,12 @@ namespace Game.Tests
 			shop.m_ownedLabel = Go("Owned");
 			shop.m_lockedLabel = Go("Locked");
 			shop.m_confirmPurchaseButton = Make<UIButtonKeys>("Yes");
+			foreach (string answer in new[] { "Confirm", "Cancel" })
+			{
+				UIButtonMessage message = (answer == "Confirm" ? shop.m_confirmPurchaseButton.gameObject : new GameObject("No")).AddComponent<UIButtonMessage>();
+				message.target = root;
+				message.functionName = answer + "Purchase";
+			}
 			shop.m_swatterButton = new GameObject("Swatter", typeof(UIImageButton));
 			shop.m_zapperButton = new GameObject("Zapper", typeof(UIImageButton));
 			shop.m_zapperButton.AddComponent<WeaponButton>().m_weaponUIManager = shop;
@@ -490,7 +496,11 @@ namespace Game.Tests
 			Click(shop.m_purchaseButton);
 			Assert.True(shop.m_confirmPurchaseRoot.activeSelf);
 			Assert.Equal("PurchaseMark2Swatter", shop.m_purchaseConfirmLabel.key);
-			shop.FinishPurchase(true);
+			Click(GameObject.Find("No"));
+			Assert.False(shop.m_confirmPurchaseRoot.activeSelf);
+			Assert.Equal(0, gm.PlayerInfo.SwatterLevel);
+			Click(shop.m_purchaseButton);
+			Click(shop.m_confirmPurchaseButton.gameObject);
 			Assert.Equal(1, gm.PlayerInfo.SwatterLevel);
 			Assert.Equal("35", shop.m_flyEggsLabel.text);
 			Assert.Equal(25, PlayerProfile.GetValue("FlyEggsSpent", 0));

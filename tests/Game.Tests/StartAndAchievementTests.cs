@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -60,7 +59,6 @@ namespace Game.Tests
 		[Fact]
 		public void J06_ChangeLanguageSwitchesLocalizationAndLabelsFollow()
 		{
-			File.WriteAllText(Path.Combine(Resources.folder, "TestLanguage.txt"), "XOfY = {0} sur {1}\n");
 			GameObject labelObject = new GameObject("Label");
 			UILabel label = labelObject.AddComponent<UILabel>();
 			labelObject.AddComponent<UILocalize>().key = "XOfY";
@@ -68,17 +66,17 @@ namespace Game.Tests
 			chooser.m_languageFileMappings = new[]
 			{
 				new ChangeLanguageJD.LanguageMapping { language = "English", languageFile = "English" },
-				new ChangeLanguageJD.LanguageMapping { language = "Test", languageFile = "TestLanguage" },
+				new ChangeLanguageJD.LanguageMapping { language = "French", languageFile = "French" },
 			};
 			Host.Step();
-			Assert.Equal("{0} of {1}", label.text);
+			Assert.Equal("of", label.text);
 
-			chooser.SendMessage("OnSelectionChange", "Test");
-			Assert.Equal("TestLanguage", Localization.instance.currentLanguage);
-			Assert.Equal("{0} sur {1}", label.text);
+			chooser.SendMessage("OnSelectionChange", "French");
+			Assert.Equal("French", Localization.instance.currentLanguage);
+			Assert.Equal("sur", label.text);
 
 			chooser.SendMessage("OnSelectionChange", "Unknown");
-			Assert.Equal("TestLanguage", Localization.instance.currentLanguage);
+			Assert.Equal("French", Localization.instance.currentLanguage);
 		}
 	}
 }
