@@ -20,7 +20,8 @@ static class Program
 		AchievementController achievements = AchievementController.Instance;
 		Console.WriteLine("Achievements initialised: " + (achievements != null) + ", " + achievements.m_achievements.Length
 			+ " mapped, Steam user logged on: " + Steamworks.SteamInterface.User.IsLoggedOn());
-		Console.WriteLine("Loaded level " + Application.loadedLevel + " \"" + Application.loadedLevelName + "\" at " + Time.time.ToString("0.00") + " s");
-		return Application.loadedLevelName == first ? 1 : 0;
+		bool loaded = Application.loadedLevelName != first;
+		Console.WriteLine((loaded ? "Loaded level " + Application.loadedLevel + " \"" + Application.loadedLevelName + "\" at " : "No level was loaded by ") + Time.time.ToString("0.00") + " s");
+		return loaded ? 0 : 1;
 	}
 }

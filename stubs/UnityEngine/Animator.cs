@@ -131,6 +131,8 @@ namespace UnityEngine
 			}
 			return l;
 		}
+		// Unity puts an Animator back in its default state, parameters unset, when its object is activated again.
+		internal void ResetState() { foreach (Layer l in m_layers) { l.state = l.next = null; l.stateHash = l.nextHash = 0; } m_parameters.Clear(); }
 		public float GetLayerWeight(int layerIndex) { Layer l = GetLayer(layerIndex, false); return l == null ? 0f : l.weight; }
 		public void SetLayerWeight(int layerIndex, float weight) { Layer l = GetLayer(layerIndex, true); if (l != null) l.weight = weight; }
 
@@ -209,7 +211,7 @@ namespace UnityEngine
 		public void MatchTarget(Vector3 matchPosition, Quaternion matchRotation, AvatarTarget targetBodyPart, MatchTargetWeightMask weightMask, float startNormalizedTime, float targetNormalizedTime) { }
 
 		// Unity sends OnAnimatorMove to the scripts beside each updating Animator (enabled or not) after
-		// Update and before LateUpdate; the host loop may call this there.
+		// Update and before LateUpdate, then OnAnimatorIK(layer) in its IK pass; the host loop may call this there.
 		internal static void SendAnimatorMoves()
 		{
 			foreach (GameObject g in Host.SceneObjects())
@@ -219,6 +221,9 @@ namespace UnityEngine
 				if (a == null || !a.enabled) continue;
 				foreach (Component c in g.m_components.ToArray())
 					if (c is MonoBehaviour mb && !mb.m_destroyed && mb.m_awake && Messages.Has(mb.GetType(), "OnAnimatorMove")) Messages.Call(mb, "OnAnimatorMove");
+				for (int layer = 0; layer < a.layerCount; layer++)
+					foreach (Component c in g.m_components.ToArray())
+						if (c is MonoBehaviour mb && !mb.m_destroyed && mb.m_awake) Messages.Call(mb, "OnAnimatorIK", layer);
 			}
 		}
 	}

@@ -64,7 +64,7 @@ namespace UnityEngine
 			s_pendingLevel = index;
 		}
 
-		public static void Quit() { quitRequested = true; }
+		public static void Quit() { quitRequested = true; PlayerPrefs.Save(); }
 
 		/// <summary>Stand-in only: the scene the host starts in (the first scene, index 0, unless told).</summary>
 		public static void SetStartLevel(int index) { s_loadedLevel = index; s_loadedLevelName = index < Levels.Count ? Levels[index] : ""; }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop (stand-in only, not a Unity class): the host creates the objects a scene
 // holds and advances frames. Awake/OnEnable on creation, Start before the first update, FixedUpdate at
-// Time.fixedDeltaTime steps, Update, Invoke and coroutines, the animators' OnAnimatorMove, LateUpdate, OnGUI, then destroys and level loads.
+// Time.fixedDeltaTime steps, Update, Invoke and coroutines, the animators' OnAnimatorMove and OnAnimatorIK, LateUpdate, OnGUI, then destroys and level loads.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -133,7 +133,7 @@ namespace UnityEngine
 		internal static void ActivationChanged(GameObject g, bool active)
 		{
 			if (!g.m_inScene) return;
-			if (active) { Activate(g); return; }
+			if (active) { foreach (Component c in g.m_components) (c as Animator)?.ResetState(); Activate(g); return; }
 			foreach (Component c in g.m_components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
@@ -270,6 +270,7 @@ namespace UnityEngine
 			if (obj is Component c)
 			{
 				DestroyComponent(c);
+				c.m_destroyed = true;
 				c.m_gameObject.m_components.Remove(c);
 				return;
 			}
@@ -283,11 +284,13 @@ namespace UnityEngine
 					MonoBehaviour mb = comp as MonoBehaviour;
 					if (mb != null && mb.m_enabledCalled && wasActive) { mb.m_enabledCalled = false; Messages.Call(mb, "OnDisable"); }
 				}
+			// OnDestroy runs while the tree's other components still exist, as in Unity; then all of it goes.
+			foreach (GameObject g in all)
+				foreach (Component comp in g.m_components.ToArray()) if (!(comp is Transform)) DestroyComponent(comp);
 			foreach (GameObject g in all)
 			{
-				foreach (Component comp in g.m_components.ToArray()) if (!(comp is Transform)) DestroyComponent(comp);
+				foreach (Component comp in g.m_components) comp.m_destroyed = true;
 				g.m_destroyed = true;
-				g.transform.m_destroyed = true;
 				s_objects.Remove(g);
 			}
 			go.transform.SetParentRaw(null);
@@ -302,7 +305,6 @@ namespace UnityEngine
 				if (mb.m_awake) Messages.Call(mb, "OnDestroy");
 				foreach (Coroutine co in mb.m_coroutines) co.m_done = true;
 			}
-			c.m_destroyed = true;
 		}
 
 		// ---- level loads ----

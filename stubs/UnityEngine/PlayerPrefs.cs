@@ -1,5 +1,5 @@
 // Stand-in for Unity's PlayerPrefs (UnityEngine): values kept in memory and written to a file under
-// Application.persistentDataPath on Save; the file is read at start.
+// Application.persistentDataPath on Save and when the game quits; the file is read at start.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -429,6 +429,11 @@ namespace Game.Tests
 			Assert.Equal("Flying", buzz.m_audioElement.Name);
 			Assert.True(buzz.m_audioElement.Looping);
 			Assert.Equal(bee.transform.position, buzz.m_audioSource.transform.position);
+			// It lasts and follows the bee as it flies.
+			bee.transform.position = new Vector3(5f, 2f, 0f);
+			Host.Step(2);
+			Assert.True(buzz.m_audioSource.audio.isPlaying);
+			Assert.Equal(bee.transform.position, buzz.m_audioSource.transform.position);
 			// An unknown category falls back to the default one.
 			Assert.Equal("Bug Splatter", audio.Play("Spider", "Bug Splatter", Vector3.zero).m_audioElement.Name);
 
@@ -458,6 +463,11 @@ namespace Game.Tests
 			Assert.Equal(0.3f, lateMusic.audio.volume, 3);
 			Host.RunFor(2f);
 			Assert.Equal(1f, music.audio.volume, 3);
+
+			// A level load while a pooled sound plays takes its source away cleanly.
+			audio.Play("Bee", "Flying", Vector3.zero);
+			Application.LoadLevel("Main Menu");
+			Host.Step();
 
 			GameManager.Instance.Pause();
 			Assert.True(AudioListener.pause);

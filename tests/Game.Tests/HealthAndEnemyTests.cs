@@ -361,6 +361,10 @@ namespace Game.Tests
 			Host.Step(2);
 			Assert.True(closed.activeSelf);
 			Assert.False(open.activeSelf);
+			// It unrolls, and the bug is back on its legs rather than curling straight up again.
+			closed.GetComponent<Animator>().Play("Unball", 0, 1f);
+			Host.Step(2);
+			Assert.True(open.activeSelf);
 
 			// A ladybug charges the player it sees; its swatted shell takes nothing, its back does.
 			GameObject lady = Bug("Ladybug", Vector3.zero, DirectionUtil.DIRECTION.RIGHT, 1);

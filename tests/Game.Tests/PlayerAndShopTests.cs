@@ -247,6 +247,8 @@ namespace Game.Tests
 		public void J18_ZapperFiresAndRefills()
 		{
 			GameObject player = Level();
+			// The hand holds the gun pointing down; the animator's IK pass turns it the way he faces.
+			player.transform.Find("Zapper Beam").localRotation = Quaternion.Euler(90, 0, 0);
 			GameManager.Instance.PlayerInfo.ZapperLevel = 1;
 			// Only a Mark II zap can hurt this one.
 			Health bug = Enemy(new Vector3(5, 1.2f, 0), 5);

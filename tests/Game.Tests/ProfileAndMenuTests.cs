@@ -150,6 +150,11 @@ namespace Game.Tests
 			Assert.Equal(61.25f, PlayerProfile.GetValue("Level1_Publish/BestTime", 0f));
 			Assert.Equal("Level2_Publish", PlayerProfile.GetValue("LevelLastPlayed", ""));
 			Assert.Equal(0, PlayerProfile.GetValue("BugEggs", 0));
+			// A value set and not saved is kept when the game quits.
+			PlayerProfile.SetValue("BugEggs", 5);
+			Make<ExitGameButtonAction>().SendMessage("OnClick");
+			Host.Reset();
+			Assert.Equal(5, PlayerProfile.GetValue("BugEggs", 0));
 
 			PlayerProfile.SwitchProfile("Player0");
 			Assert.Equal(false, PlayerProfile.GetValue("unlocked_all", false));

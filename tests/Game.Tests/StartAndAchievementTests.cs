@@ -22,6 +22,14 @@ namespace Game.Tests
 			// the controller is kept across the level load; the splash is not
 			Assert.NotNull(Object.FindObjectOfType(typeof(AchievementController)));
 			Assert.False(splash);
+
+			// The start, told a scene that is not in the build, says that no level was loaded.
+			TextWriter console = System.Console.Out;
+			StringWriter output = new StringWriter();
+			System.Console.SetOut(output);
+			System.Reflection.Assembly.Load("Example").EntryPoint.Invoke(null, new object[] { new[] { "No Such Scene" } });
+			System.Console.SetOut(console);
+			Assert.Contains("No level was loaded", output.ToString());
 		}
 
 		[Fact]
@@ -31,6 +39,9 @@ namespace Game.Tests
 			Make<AwardAchievement>().m_achievementName = "going_for_gold";
 			Host.Step();
 			Assert.Equal(100f, Awarded("going_for_gold"));
+			// The progress kept locally is still there after the game quits and starts again.
+			Make<ExitGameButtonAction>().SendMessage("OnClick");
+			Host.Reset();
 			Assert.Equal(100f, PlayerPrefs.GetFloat("going_for_gold"));
 			Assert.Equal(0f, Awarded("fully_loaded"));
 		}
@@ -78,6 +89,10 @@ namespace Game.Tests
 			Assert.Equal("{0} sur {1}", label.text);
 
 			chooser.SendMessage("OnSelectionChange", "Unknown");
+			Assert.Equal("TestLanguage", Localization.instance.currentLanguage);
+			// The chosen language is kept after the game quits and starts again.
+			Make<ExitGameButtonAction>().SendMessage("OnClick");
+			Host.Reset();
 			Assert.Equal("TestLanguage", Localization.instance.currentLanguage);
 		}
 	}
