@@ -12,6 +12,8 @@ public class Collectible : MonoBehaviour
     public GameObject m_applyCollectionHandler;
     public int m_amount = 1;
 
+    private bool m_collected;
+
     public void OnTriggerEnter(Collider other)
     {
         if (other.gameObject.tag != "Player")
@@ -31,6 +33,10 @@ public class Collectible : MonoBehaviour
 
     private void ApplyCollection()
     {
+        if (m_collected)
+            return;
+        m_collected = true;
+
         switch (m_type)
         {
             case Type.FlyEgg:

@@ -161,7 +161,7 @@ namespace Game.Tests
 		[Fact]
 		public void J29_WormWalksAndTurns()
 		{
-			GameObject worm = new GameObject("Worm");
+			GameObject worm = new GameObject("Worm", typeof(BoxCollider), typeof(Rigidbody));
 			worm.SetActive(false);
 			Animation clips = worm.AddComponent<Animation>();
 			WormAI ai = worm.AddComponent<WormAI>();
@@ -169,14 +169,15 @@ namespace Game.Tests
 			ai.m_walkAnim = new AnimationClip("Walk", 1f);
 			clips.AddClip(ai.m_idleAnim, "Idle");
 			clips.AddClip(ai.m_walkAnim, "Walk");
+			GameObject end = Box("End Point", new Vector3(-3.2f, 0f, 0f), new Vector3(1.1f, 1f, 1f));
+			end.AddComponent<SendMessageOnTriggerEnter>().m_message = "OnEndPointReached";
+			end.SetActive(true);
 			worm.SetActive(true);
 
+			// Walked into its end point, it idles once through, then walks back the other way.
 			Host.RunFor(2f);
 			Assert.Equal(-2f, worm.transform.position.x, 1);
 			Assert.True(Quaternion.Angle(worm.transform.rotation, Quaternion.Euler(0f, 180f, 0f)) < 45f);
-
-			// At an end point it idles once through, then walks back the other way.
-			worm.SendMessage("OnEndPointReached");
 			Assert.True(clips.IsPlaying("Idle"));
 			Host.RunFor(0.9f);
 			Assert.Equal(-2f, worm.transform.position.x, 1);

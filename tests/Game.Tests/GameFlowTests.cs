@@ -263,6 +263,14 @@ namespace Game.Tests
 			Host.RunFor(0.3f);
 			Assert.False(drop);
 			Assert.Equal(30, gm.TotalBiomassCount);
+
+			// One that the body touches in the frame the vacuum draws it within reach counts once.
+			drop = MakeCollectible(Collectible.Type.Biomass, 5);
+			drop.gameObject.AddComponent<Rigidbody>();
+			drop.transform.position = new Vector3(0.8f, 1.5f, 0);
+			SetField(drop.gameObject.AddComponent<Vacuum>(), "m_speed", 20f);
+			Host.Step(2);
+			Assert.Equal(35, gm.TotalBiomassCount);
 		}
 
 		[Fact]

@@ -507,6 +507,9 @@ namespace Game.Tests
 			crate.AddComponent<Rigidbody>();
 			crate.AddComponent<Liftable>();
 			crate.SetActive(true);
+			GameObject end = Box("End Zone", new Vector3(20f, 0f, 0f), new Vector3(1f, 4f, 4f));
+			end.AddComponent<SendMessageOnTriggerEnter>().m_message = "OnAntEndZone";
+			end.SetActive(true);
 			hole.SetActive(true);
 			Host.RunFor(2.5f);
 			AntAI worker = Object.FindObjectOfType<AntAI>();
@@ -523,18 +526,26 @@ namespace Game.Tests
 			Host.RunFor(8f);
 			Assert.Equal(2, Object.FindObjectsOfType<AntAI>().Length);
 
+			// The next ant takes the crate on to the end zone, where it drops it and is removed.
+			Host.RunFor(4f);
+			Assert.Single(Object.FindObjectsOfType<AntAI>());
+			Assert.Null(crate.transform.parent);
+
 			// A wave spawner's bugs have one hit point and only the weapons hurt them.
 			GameObject nest = new GameObject("Nest");
 			nest.SetActive(false);
 			nest.transform.position = new Vector3(-50f, 0f, 0f);
 			SpawnManager waves = nest.AddComponent<SpawnManager>();
-			SetField(waves, "m_spawnWaves", new[] { new SpawnManager.SpawnWaveInfo { m_numberOfSpawns = 1, m_minSecondsBetweenSpawns = 0.1f, m_maxSecondsBetweenSpawns = 0.1f } });
+			SpawnManager.SpawnWaveInfo wave = new SpawnManager.SpawnWaveInfo { m_numberOfSpawns = 1, m_minSecondsBetweenSpawns = 0.1f, m_maxSecondsBetweenSpawns = 0.1f };
+			SetField(waves, "m_spawnWaves", new[] { wave, wave });
 			SetField(waves, "m_spawnRegions", new[] { nest.AddComponent<SpawnRegion>() });
 			GameObject mite = Prefab("Mite");
 			mite.AddComponent<Health>().m_maxHealth = 5;
 			mite.AddComponent<SpawnObject>();
+			mite.AddComponent<BugDeath>();
 			SetField(waves, "m_spawnObjects", new[] { mite });
 			nest.AddComponent<CreateWeakSpawnObject>();
+			nest.AddComponent<SpawnNextWave>();
 			nest.SetActive(true);
 			Host.RunFor(0.5f);
 			Health weak = GameObject.Find("Mite(Clone)").GetComponent<Health>();
@@ -542,6 +553,12 @@ namespace Game.Tests
 			Assert.True(weak.IsAlive);
 			weak.SendMessage("TakeDamage", Damage(DamageInfo.DamageType.Swatter_MK1, 1));
 			Assert.False(weak.IsAlive);
+
+			// The wave cleared, the second and last comes; when it is cleared nothing more does.
+			Host.RunFor(0.5f);
+			GameObject.Find("Mite(Clone)").SendMessage("TakeDamage", Damage(DamageInfo.DamageType.Swatter_MK1, 1));
+			Host.RunFor(0.5f);
+			Assert.Null(GameObject.Find("Mite(Clone)"));
 		}
 
 		[Fact]
