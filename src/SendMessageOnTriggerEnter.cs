@@ -1,14 +1,15 @@
+/*
+ * A zone in the level: sends m_message to whatever enters its trigger, such as an ant's end zone
+ * (OnAntEndZone) or a worm's end point (OnEndPointReached).
+ */
 using UnityEngine;
 
-/// <summary>
-/// Sends m_message to whatever enters this trigger: an ant end zone (OnAntEndZone), a worm end point (OnEndPointReached).
-/// </summary>
 public class SendMessageOnTriggerEnter : MonoBehaviour
 {
 	public string m_message;
 
-	void OnTriggerEnter(Collider other)
+	void OnTriggerEnter( Collider other )
 	{
-		other.SendMessage(m_message, SendMessageOptions.DontRequireReceiver);
+		other.SendMessage( m_message, SendMessageOptions.DontRequireReceiver );
 	}
 }

@@ -1,13 +1,15 @@
+/*
+ * Beside a SpawnManager: starts its next wave when the current one is defeated, while there is one.
+ */
 using UnityEngine;
 
-/// <summary>
-/// Starts its SpawnManager's next wave when the current one is defeated, while there is one.
-/// </summary>
 public class SpawnNextWave : MonoBehaviour
 {
-	void OnWaveDefeated(SpawnManager spawnManager)
+	void OnWaveDefeated( SpawnManager spawnManager )
 	{
-		if(spawnManager.HasNextWave)
+		if( spawnManager.HasNextWave )
+		{
 			spawnManager.StartNextWave();
+		}
 	}
 }
