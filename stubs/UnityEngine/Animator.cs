@@ -131,7 +131,7 @@ namespace UnityEngine
 			}
 			return l;
 		}
-		// Unity puts an Animator back in its default state, parameters unset, when its object is activated again.
+		// Unity puts an Animator back in its default state, parameters unset, when its object is deactivated.
 		internal void ResetState() { foreach (Layer l in m_layers) { l.state = l.next = null; l.stateHash = l.nextHash = 0; } m_parameters.Clear(); }
 		public float GetLayerWeight(int layerIndex) { Layer l = GetLayer(layerIndex, false); return l == null ? 0f : l.weight; }
 		public void SetLayerWeight(int layerIndex, float weight) { Layer l = GetLayer(layerIndex, true); if (l != null) l.weight = weight; }

@@ -133,9 +133,10 @@ namespace UnityEngine
 		internal static void ActivationChanged(GameObject g, bool active)
 		{
 			if (!g.m_inScene) return;
-			if (active) { foreach (Component c in g.m_components) (c as Animator)?.ResetState(); Activate(g); return; }
+			if (active) { Activate(g); return; }
 			foreach (Component c in g.m_components.ToArray())
 			{
+				(c as Animator)?.ResetState();
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb == null) continue;
 				foreach (Coroutine co in mb.m_coroutines) co.m_done = true;

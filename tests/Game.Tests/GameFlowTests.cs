@@ -312,6 +312,8 @@ namespace Game.Tests
 			Assert.True(Child(score, "Golden Larvae Crown").activeSelf);
 			Assert.Equal("5 of 5", Child(score, "Fly Eggs").GetComponent<UILabel>().text);
 			Assert.Equal("50 of 50", Child(score, "Biomass").GetComponent<UILabel>().text);
+			Host.Step();
+			Assert.Equal(3, Child(score, "Zak 2").GetComponent<Animator>().GetInteger("ZakEmoState"));
 
 			Child(score, "Next Button").SendMessage("OnClick");
 			Host.Step();
