@@ -44,6 +44,7 @@ public class AudioManager : MonoBehaviour
 			volume = 0.0f;
 		}
 
+		GetCategoryVolume( category, false ); // makes the category's entry when it has none yet
 		m_soundCategoryVolumes[category].volume = volume;
 		if ( category == "soundfx" )
 		{
@@ -459,6 +460,7 @@ public class AudioManager : MonoBehaviour
 
 	public void SetDimmingOverTime( string category, float targetDimming, float secondsToHitTarget )
 	{
+		GetCategoryVolume( category, false ); // makes the category's entry when it has none yet
 		TargetVolumeInfo tvi = new TargetVolumeInfo();
 		tvi.m_targetDimming = targetDimming;
 		tvi.m_secondsUntilTarget = secondsToHitTarget;
@@ -503,6 +505,11 @@ public class AudioManager : MonoBehaviour
             }
 
             m_soundCategoryVolumes[category].dimming = newDimming;
+            if ( category == "soundfx" )
+            {
+                m_soundFXVolume = m_soundCategoryVolumes[category].volume * newDimming;
+                ApplySoundFXVolumeAll();
+            }
             RefreshAudio( category );
         }
 

@@ -123,6 +123,7 @@ public class Bee : MonoBehaviour
 			if (groundDetected == true)
 			{
 				m_animator.SetBool("Hit Ground", true);
+				m_velocity.y = 0.0f;
 			}
 			
 			return;

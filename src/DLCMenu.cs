@@ -27,12 +27,12 @@ public class DLCMenu : MonoBehaviour
         PlayerProfile.SetValue("Suit00Unlocked", true); // Set Zak's default skin unlocked... just in case
         m_equippedSkin = (int)PlayerProfile.GetValue("currentSelectedSkin", 0);
         m_currentSkin = m_equippedSkin;
-        swapTextures(0);
         if (UnityDefines.UseShieldFeatures && !UnityDefines.IsPC )
         {
             colorTextures[12] = GameManager.Instance.m_nvidiaSuitOverrideColour;
             specTextures[12] = GameManager.Instance.m_nvidiaSuitOverrideSpec;
         }
+        swapTextures(0);
         GameManager.Instance.PlayerInfo.Save();
         PlayerProfile.Save();
     }

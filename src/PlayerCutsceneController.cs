@@ -27,9 +27,9 @@ public class PlayerCutsceneController : MonoBehaviour
 		if( !enabled )
 			return;
 		Vector3 animDeltaPos = m_animator.deltaPosition;
-		// Fall speed grows each call, e.g. with gravity -9.81 and a 0.02 step it gains -0.196.
-		m_gravity.y += Physics.gravity.y * Time.fixedDeltaTime;
-		m_characterController.Move( animDeltaPos + m_gravity * Time.fixedDeltaTime );
+		// Fall speed grows each call by the frame's time, e.g. with gravity -9.81 and a 0.02 s frame it gains -0.196.
+		m_gravity.y += Physics.gravity.y * Time.deltaTime;
+		m_characterController.Move( animDeltaPos + m_gravity * Time.deltaTime );
 		if( m_characterController.isGrounded )
 		{
 			m_animator.SetBool( "Grounded", true );

@@ -19,7 +19,7 @@ using UnityEngine;
 [AddComponentMenu("Player/Player Fly Chase Controller")]
 public class PlayerFlyChaseController : MonoBehaviour
 {
-	public float pitchRotationAmount = 10.0f;
+	public float pitchRotationAmount = 1.0f;
 
 	public float m_playerSpeed = 100.0f;	//movement speed
 	public float m_boostSpeed = 150.0f;

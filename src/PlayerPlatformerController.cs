@@ -795,6 +795,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 			while(rand==m_previousIdlePlayed)
 			{
 				rand = Random.Range (1, m_normalIdleCount+1);
+				if(m_normalIdleCount < 2) break; // a single idle can only repeat
 			}				
 			
 			m_animator.SetInteger("OtherIdles", rand);
@@ -809,6 +810,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 			while(rand==m_previousIdleSpecialPlayed)
 			{
 				rand = Random.Range (m_normalIdleCount+1, m_normalIdleCount+m_specialIdleCount+1);
+				if(m_specialIdleCount < 2) break; // a single idle can only repeat
 			}
 			
 			m_animator.SetInteger("OtherIdles", rand);				
@@ -2105,7 +2107,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 			
 				DirectionUtil.DIRECTION pillBugNewDirection = DirectionUtil.DetectDirection(damageInfo.attackingObject);
 			
-				if (pillBugNewDirection == m_direction) {
+				if (pillBugNewDirection != m_direction) {
 					m_direction = pillBugNewDirection;
 					m_myTransform.rotation = DirectionUtil.GetDirectionRotation(m_direction);
 				}

@@ -26,7 +26,7 @@ public class SlurpDroneBall : FlyingMotor
     {
         if(IsStunned())
         {
-            m_timer -= Time.fixedDeltaTime;
+            m_timer -= Time.deltaTime;
 
             if(m_timer <= 0.0f)
             {

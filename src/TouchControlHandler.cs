@@ -205,8 +205,9 @@ public class TouchControlHandler : MonoBehaviour {
 
 		if(touchIdForMovement != TOUCH_NOT_FOUND && winTouch.IsReleased(touchIdForMovement)) {
 			touchIdForMovement = TOUCH_NOT_FOUND;
-			// On release, steering returns to zero and the finger slot is freed.
+			// On release, steering and the drag return to zero and the finger slot is freed.
 			SetTouchControlMotion(Vector2.zero);
+			endMoveTouch = startMoveTouch;
 			quickSwipe = Vector2.zero;
 		}
 		if(touchIdForAttack != TOUCH_NOT_FOUND && winTouch.IsReleased(touchIdForAttack)) {
@@ -247,8 +248,8 @@ public class TouchControlHandler : MonoBehaviour {
 		touchIdForJump = TOUCH_NOT_FOUND;
 		
 		touchIdForMovement = TOUCH_NOT_FOUND;
-		// The start and end drag points are left as they are; only finger claims and the
-		// normalized steer are cleared.
+		// The finger claims, the drag and the normalized steer are cleared.
+		endMoveTouch = startMoveTouch;
 		normalizedTouchCoords = Vector3.zero;
 	}
 	

@@ -1,6 +1,6 @@
 /*
- * Scales the object on enable by camera aspect over designed aspect, first finding a UICamera
- * among its ancestors when no camera is assigned.
+ * Sets the object's scale on enable to the scale it first had times camera aspect over designed
+ * aspect, first finding a UICamera among its ancestors when no camera is assigned.
  */
 using UnityEngine;
 
@@ -10,6 +10,7 @@ public class UIStretchSprite : MonoBehaviour {
 
 	public Camera m_cam;
 	public float m_designedAspectRatio = 1.777777774f;
+	private Vector3 m_baseScale = Vector3.zero;
 
 	private void OnEnable () { 
 		if (m_cam == null)
@@ -25,8 +26,9 @@ public class UIStretchSprite : MonoBehaviour {
 		}
 		float m_scaleNew = m_cam.aspect / m_designedAspectRatio;
 
-		// For example, a 4:3 camera gives 1.333 / 1.778 = 0.75 scale.
-		transform.localScale *= m_scaleNew;
+		// For example, a 4:3 camera gives 1.333 / 1.778 = 0.75 of the scale the object first had.
+		if (m_baseScale == Vector3.zero) m_baseScale = transform.localScale;
+		transform.localScale = m_baseScale * m_scaleNew;
 	}
 
 }

@@ -89,11 +89,11 @@ public class autoUpDownTrigger : MonoBehaviour {
 
 		if (other.tag == "Player") {
 			playerEnteredAutoBias = true;
-			float triggerHeight = transform.localScale.y;
-			float playerHeight = other.transform.position.y;
+			float triggerHeight = collider.bounds.size.y;
+			float playerHeight = other.transform.position.y - collider.bounds.min.y;
 
-			// Compares the player's world y with half the trigger's y scale: with scale 10, a
-			// player at y 3 starts with up bias.
+			// Compares the player's height above the trigger's bottom with half its height: in a
+			// trigger 10 high, a player 3 above its bottom starts with up bias.
 			if (playerHeight < triggerHeight/2) {
 				shouldBeUpBias = true;
 			}

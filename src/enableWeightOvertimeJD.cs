@@ -1,8 +1,9 @@
 /*
- * Timeline event that moves an Animator layer weight to layerWeight when fired and puts the
- * earlier weight back when stopped or undone. Both steps skip objects without an Animator and any
+ * Timeline event that moves an Animator layer weight to layerWeight over time once fired and puts
+ * the earlier weight back when stopped or undone. Both steps skip objects without an Animator and any
  * negative layerIndex, including the -1 default.
  */
+using System.Collections;
 using UnityEngine;
 
 [USequencerEvent("Animation (Mecanim)/Animator/Set Layer Weight Overtime")]
@@ -32,7 +33,7 @@ public class enableWeightOvertimeJD : USEventBase {
 		// firing.
 		prevLayerWeight = animator.GetLayerWeight( layerIndex );
 		
-		WeightTimer(time, animator);
+		StartCoroutine(WeightTimer(time, animator));
 	
 	}
 	
@@ -57,22 +58,24 @@ public class enableWeightOvertimeJD : USEventBase {
 			return;
 		}
 		
+		StopAllCoroutines();
 		animator.SetLayerWeight( layerIndex, prevLayerWeight );
 	}
 	
-	private void WeightTimer(float time, Animator animator){
+	private IEnumerator WeightTimer(float time, Animator animator){
 	
 		float rate = 1.0f / time;
 		
 		if (!reverse){
 			timeWeight = 0;
-			// Each pass steps by deltaTime over time without yielding, so the loop finishes within
-			// this one call and leaves the weight at layerWeight. With reverse set, it counts down
-			// from 1 instead.
+			// Each pass steps by deltaTime over time and waits a frame, so the weight climbs a
+			// whole unit per time seconds until it reaches layerWeight. With reverse set, it counts
+			// down from 1 instead.
 			while (timeWeight <= layerWeight){
 			
 				animator.SetLayerWeight(layerIndex, timeWeight);
 				timeWeight += Time.deltaTime * rate;
+				yield return null;
 			}
 			animator.SetLayerWeight(layerIndex, layerWeight);
 			
@@ -82,6 +85,7 @@ public class enableWeightOvertimeJD : USEventBase {
 			while (timeWeight >= layerWeight){
 				animator.SetLayerWeight(layerIndex, timeWeight);
 				timeWeight -= Time.deltaTime * rate;
+				yield return null;
 			}
 			animator.SetLayerWeight(layerIndex, layerWeight);
 		}

@@ -91,6 +91,11 @@ namespace UnityEngine
 			object r = Messages.Invoke(this, methodName, value, true);
 			return r is IEnumerator e ? Host.StartCoroutine(this, e) : null;
 		}
+		public void StopAllCoroutines()
+		{
+			foreach (Coroutine co in m_coroutines) co.m_done = true;
+			m_coroutines.Clear();
+		}
 
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate)

@@ -300,6 +300,10 @@ namespace Game.Tests
 			Assert.False(animator.GetBool("Death"));
 			Host.RunFor(2f);
 			Assert.True(animator.GetBool("Hit Ground"));
+			// There it stays.
+			float y = bee.transform.position.y;
+			Host.RunFor(1f);
+			Assert.Equal(y, bee.transform.position.y, 3);
 		}
 
 		[Fact]

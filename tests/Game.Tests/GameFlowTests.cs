@@ -438,6 +438,12 @@ namespace Game.Tests
 			Host.Step();
 			Assert.Null(trigger.GetComponent<SequenceTrigger>());
 			Assert.False(blocker.activeSelf);
+
+			// In a cutscene the character falls as gravity has him, whatever the frame rate: from 3 up, 0.47 in 0.3 s.
+			GameObject zak = new GameObject("Zak", typeof(Animator), typeof(CharacterController), typeof(PlayerCutsceneController));
+			zak.transform.position = new Vector3(0f, 3f, 0f);
+			Host.RunFor(0.3f);
+			Assert.Equal(2.53f, zak.transform.position.y, 0.02f);
 		}
 
 		[Fact]
@@ -466,6 +472,20 @@ namespace Game.Tests
 
 			audio.SetCategoryVolume("soundfx", 0.5f);
 			Assert.Equal(0.5f, audio.SFXVolume);
+			// Sound effects dimmed over time play quieter, the ones playing too.
+			AudioManager.AudioSourceElementMap again = audio.Play("Bee", "Flying", Vector3.zero, bee.transform);
+			audio.SetDimmingOverTime("soundfx", 0.5f, 0.5f);
+			Host.RunFor(1f);
+			Assert.Equal(0.25f, audio.SFXVolume);
+			Assert.Equal(again.m_audioElement.Volume * 0.25f, again.m_audioSource.audio.volume, 3);
+			audio.Stop(again);
+			audio.SetDimmingOverTime("soundfx", 1f, 0.1f);
+			// A category met first when its volume is set or dimmed takes it.
+			audio.SetCategoryVolume("Voice", 0.4f);
+			audio.SetDimmingOverTime("Ambience", 0.5f, 0.1f);
+			Host.RunFor(0.5f);
+			Assert.Equal(0.4f, audio.GetCategoryVolume("Voice", true));
+			Assert.Equal(0.5f, audio.GetCategoryVolume("Ambience", true));
 
 			// Music dims while a voice sequence plays and comes back after it.
 			GameObject music = new GameObject("Music", typeof(AudioSource));

@@ -450,6 +450,7 @@ namespace Game.Tests
 			// A drone ball shrugs off swats until a zap stuns it; then a swat finishes it.
 			SlurpDroneBall ball = Flier<SlurpDroneBall>("Drone Ball", new Vector3(-30f, 1f, 0f), DirectionUtil.DIRECTION.RIGHT, 2);
 			ball.gameObject.AddComponent<FireBullet>();
+			ball.GetComponent<ElectrocutionEffect>().m_automaticOnDamage = false;
 			ball.gameObject.SetActive(true);
 			Host.Step();
 			DamageInfo swat = Damage(DamageInfo.DamageType.Swatter_MK1, 1);
@@ -457,6 +458,9 @@ namespace Game.Tests
 			Assert.Equal(2, ball.GetComponent<Health>().HealthValue);
 			ball.SendMessage("TakeDamage", Damage(DamageInfo.DamageType.Zapper_MK1, 1));
 			Assert.Equal(1, ball.GetComponent<Health>().HealthValue);
+			Assert.True(ball.GetComponent<ElectrocutionEffect>().IsBeingZapped());
+			// The stun lasts its three seconds, whatever the frame rate.
+			Host.RunFor(2.8f);
 			Assert.True(ball.GetComponent<ElectrocutionEffect>().IsBeingZapped());
 			ball.SendMessage("TakeDamage", swat);
 			Assert.False(ball.GetComponent<Health>().IsAlive);

@@ -60,6 +60,16 @@ namespace Game.Tests
 			Assert.True(GameManager.Instance.m_guiCamera.activeSelf);
 			Assert.Equal(HUDManager.HUDState.Platformer, GameManager.Instance.HUDManager.HudState);
 			Assert.Equal("Level2_Publish", PlayerProfile.GetValue("LevelLastPlayed", ""));
+
+			// Left standing with a single idle of his own, he plays it each time his idle comes round.
+			PlayerPlatformerController ppc = player.GetComponent<PlayerPlatformerController>();
+			ppc.m_normalIdleCount = 1;
+			ppc.m_secondsToIdleSwitch = 0.2f;
+			ppc.m_pauseTimeBeforeNextIdle = 0.2f;
+			ppc.m_secondsToSpecialIdleSwitch = -1;
+			player.GetComponent<Animator>().Play("Base Layer.Idle");
+			Host.RunFor(1.0f);
+			Assert.Equal(1, player.GetComponent<Animator>().GetInteger("OtherIdles"));
 		}
 
 		[Fact]

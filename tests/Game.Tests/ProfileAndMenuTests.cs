@@ -362,6 +362,11 @@ namespace Game.Tests
 			Host.Step();
 			Assert.Equal(0f, gm.InputManager.Horizontal);
 			Assert.False(gm.InputManager.JumpPressed);
+			// With the movement finger up, the handler reports no drag either.
+			bool jump = false, swat = false, fire = false, skip = false;
+			float dragVertical = 1f, dragHorizontal = 1f;
+			gm.PlayerObject.GetComponent<TouchControlHandler>().ProcessTouchEvents(ref jump, ref swat, ref fire, ref skip, ref dragVertical, ref dragHorizontal);
+			Assert.Equal(Vector2.zero, new Vector2(dragHorizontal, dragVertical));
 			Input.SetTouches();
 			Host.Step();
 			Assert.False(gm.InputManager.PausePressed);

@@ -158,6 +158,19 @@ namespace Game.Tests
 			cam.ResetInterp();
 			Host.Step();
 			Near(new Vector3(100, 2, -15), camObject.transform.position, 0.001f);
+
+			// High in the level, a player who comes into the lower half of an up/down trigger sends the camera up.
+			Object.Destroy(player);
+			GameObject ledge = new GameObject("Ledge", typeof(BoxCollider));
+			ledge.layer = LayerMask.NameToLayer("Terrain");
+			ledge.transform.position = new Vector3(200, 49.5f, 0);
+			ledge.GetComponent<BoxCollider>().size = new Vector3(20, 1, 4);
+			Trigger<autoUpDownTrigger>(new Vector3(205, 51, 0), new Vector3(4, 6, 4));
+			GameManager.Instance.CreatePlayer(new Vector3(200, 50, 0), PlayerStateManager.PlayerType.Platformer, CharacterType.Zak);
+			Host.Step();
+			GameManager.Instance.PlayerObject.transform.position = new Vector3(205, 50, 0);
+			Host.RunFor(3.0f);
+			Assert.Equal(56f, camObject.transform.position.y, 0.1f);
 		}
 
 		[Fact]
@@ -295,8 +308,8 @@ namespace Game.Tests
 			Assert.Equal(Vector2.zero, f.m_player.GetComponent<TetheredObjectController>().TrackOffset);
 			Assert.Equal(Vector3.zero, f.m_shake.transform.localPosition);
 
-			// Steering up pitches the flyer by the steer times its pitch amount and maximum: 0.1 up, 20°.
-			Input.SetAxis("Vertical", 0.1f);
+			// Steering up pitches the flyer by the steer times its maximum: full up, 20°.
+			Input.SetAxis("Vertical", 1f);
 			Host.RunFor(2.5f);
 			Assert.Equal(340f, f.m_player.transform.eulerAngles.x, 0.5f);
 

@@ -184,7 +184,10 @@ namespace Game.Tests
 			Event<enableWeightOvertimeJD>(seq, 1f).layerWeight = 0.3f;
 
 			seq.Play();
-			Host.RunFor(1.8f);
+			// The weight climbs over its time: a fifth of a second in, it is part way.
+			Host.RunFor(1.2f);
+			Assert.InRange(animator.GetLayerWeight(1), 0.2f, 0.6f);
+			Host.RunFor(0.6f);
 			Assert.Equal(new Vector3(1f, 2f, 3f), animator.GetVector("Lean"));
 			Turned(aim.Value, animator.GetQuaternion("Aim"));
 			Near(0.8f, animator.GetLayerWeight(1), 0.001f);
@@ -498,6 +501,10 @@ namespace Game.Tests
 			stretch.SetActive(false);
 			stretch.transform.localScale = new Vector3(2f, 2f, 1f);
 			stretch.AddComponent<UIStretchSprite>();
+			stretch.SetActive(true);
+			Near(new Vector3(1.5f, 1.5f, 0.75f), stretch.transform.localScale, 0.001f);
+			// Enabled again, it keeps that scale.
+			stretch.SetActive(false);
 			stretch.SetActive(true);
 			Near(new Vector3(1.5f, 1.5f, 0.75f), stretch.transform.localScale, 0.001f);
 
