@@ -68,7 +68,7 @@ public class BugDeath : MonoBehaviour
             return;
         }
 
-        int numBiomass = Random.Range(minBiomassGenerated, maxBiomassGenerated);
+        int numBiomass = Random.Range(minBiomassGenerated, maxBiomassGenerated + 1);
         GameObject[] listOfBiomass = new GameObject[numBiomass];
         for (int i = 0; i < numBiomass; ++i)
         {

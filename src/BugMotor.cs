@@ -162,7 +162,7 @@ public class BugMotor : MonoBehaviour
 	
 	void Awake()
 	{	
-		m_ignoreRaycastLayer = 1 << LayerMask.NameToLayer( "Ignore Raycast"); 
+		m_ignoreRaycastLayer = LayerMask.NameToLayer( "Ignore Raycast"); 
 		m_terrainLayerMask = 1 << LayerMask.NameToLayer( "Terrain"); 
 		m_enemyLayerMask = 1 << LayerMask.NameToLayer( "Enemy");
 		m_playerLayerMask = 1 << LayerMask.NameToLayer( "Zak" );
@@ -598,7 +598,7 @@ public class BugMotor : MonoBehaviour
 		bool climbing = ( stateInfo.nameHash == m_animationClimbUp || stateInfo.nameHash == m_animationClimbDown );
 		bool climbingNext = ( nextStateInfo.nameHash == m_animationClimbUp || nextStateInfo.nameHash == m_animationClimbDown );
 
-		if ( climbing || climbingNext )
+		if ( m_rootNode != null && ( climbing || climbingNext ) )
 		{
 			// Sometimes, between blends, the local rotation gets modified, to fix that issue. every new animation we store the current rtoation
 			// of the spine, after that, we lock the rotation until a new animation like this comes.

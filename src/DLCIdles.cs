@@ -22,7 +22,7 @@ public class DLCIdles : MonoBehaviour
     private void Update()
     {
         m_counter += Time.deltaTime;
-        if (m_counter >= timeToTransition)
+        if (m_counter >= timeToTransition && m_dlcAnimator.GetInteger("RandomNum") == 0)
         {
             int value = m_previousIdlePlayed;
             for (; value == m_previousIdlePlayed; value = Random.Range(1, 4))

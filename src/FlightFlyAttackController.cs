@@ -73,7 +73,7 @@ public class FlightFlyAttackController : MonoBehaviour {
 	{
 		AnimatorStateInfo animState = m_animator.GetCurrentAnimatorStateInfo(ANIMATION_LAYER_ATTACK);
 		bool input = GameManager.Instance.InputManager.SwatPressed;
-		if (input && m_attackReleased) 
+		if (input && m_attackReleased && m_allowSwatTimer <= 0) 
 		{
 			m_animator.SetBool("Attack", true);
 		}

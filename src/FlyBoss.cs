@@ -137,6 +137,7 @@ public class FlyBoss : MonoBehaviour
 
     void ObjectDetected(ObjectSensor sensor)
     {
+        m_setWaitTimer = false;
         switch(sensor.sensorName)
         {
             case "Player Spotted":

@@ -217,6 +217,7 @@ public class FlyBossFlight : MonoBehaviour
                 GameManager.Instance.OnLevelEnd(true, true);
                 GameManager.Instance.CutsceneLevel = true;
                 Application.LoadLevel(Application.loadedLevel + 1);
+                enabled = false;
             }
         }
 	}

@@ -20,6 +20,9 @@ public class FrogWaterDetector : MonoBehaviour {
 
 	void OnTriggerExit(Collider other) 
 	{
-		collidedWithWater = false;
+		if(other.tag == "Water")
+		{
+			collidedWithWater = false;
+		}
 	}
 }

@@ -301,6 +301,8 @@ public class FurrySpider : MonoBehaviour
 		m_playerInStrike = false;
 		m_playerInAttackRange = false;
 		m_playerOnBack = false;
+		m_damageZoneForJumpActive = false;
+		m_attackAnimStarted = false;
 	}
 
 

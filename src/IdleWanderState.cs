@@ -108,7 +108,7 @@ public class IdleWanderState : MonoBehaviour
 		m_state = SubState.Idle;
 		m_animator.SetBool("Walking", false);
 		
-		m_currentStateMaxTime = Random.Range(1, m_maxIdleTime);
+		m_currentStateMaxTime = Random.Range(m_minIdleTime, m_maxIdleTime);
 	}
 	
 	

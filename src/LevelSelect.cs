@@ -9,7 +9,7 @@ public class LevelSelect : MonoBehaviour
 	void Update()
 	{
 		// Handle touches on iOS devices
-		if( Input.touchCount == 1 )
+		if( Input.touchCount == 1 && Input.touches[ 0 ].phase == TouchPhase.Began )
 		{
 			Vector2 touchPos = Input.touches[ 0 ].position;
 

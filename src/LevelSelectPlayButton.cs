@@ -35,8 +35,8 @@ public class LevelSelectPlayButton : MonoBehaviour
 			if(!levelIsLocked)
 	        {
 	            levelIsLocked = true;
-				// Theatre clicks save this index, which FullScreenSelector.Start reads back to
-				// reopen on the same item.
+				// Theatre clicks and Start presses save this index, which FullScreenSelector.Start
+				// reads back to reopen on the same item.
 				PlayerProfile.SetValue("LastPlayedCutscene", m_levelIndex);
         		GameManager.Instance.PlayerInfo.Save();
 				Application.LoadLevel(levelToLoad);
@@ -71,6 +71,8 @@ public class LevelSelectPlayButton : MonoBehaviour
 	            if(!levelIsLocked)
 	            {
 	                levelIsLocked = true;
+					PlayerProfile.SetValue("LastPlayedCutscene", m_levelIndex);
+					GameManager.Instance.PlayerInfo.Save();
 					Application.LoadLevel(levelToLoad);
 	            }
 	        }

@@ -49,6 +49,7 @@ public class LevelSelectStatusLoader : FullScreenSelector
         biomass = Mathf.Min(biomass, info.m_goldenLarvaeBiomass);
         // Example: 7 saved eggs on a 5-egg level are displayed as 5.
         bugEggs = Mathf.Min(bugEggs, info.m_bugEggs);
+        secrets = Mathf.Min(secrets, info.m_secrets);
 
         // Relies on the base setter having set the locked image before this hook runs; a locked
         // level shows no rewards.

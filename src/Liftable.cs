@@ -146,6 +146,7 @@ public class Liftable : MonoBehaviour
 
 		// Send message to carrier as well
 		m_carrier.SendMessage( "OnCarriedItemDropped", SendMessageOptions.DontRequireReceiver );
+		m_carrier = null;
 	}
 
 	// Called when the object holding this one is dying

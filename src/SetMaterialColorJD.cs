@@ -57,7 +57,7 @@ public class SetMaterialColorJD : USEventBase {
 					// time 2 gives a rate of 0.5, so at time 1 red reads 0.5.
 					rates[i] = ( currentValue[i] - finalMaterialColorValue[i]) / time;
 				}
-				originalMaterialValue = currentValue;
+				currentValue.CopyTo(originalMaterialValue, 0);
 				countingDownRateCheck = true;
 			}	
 			

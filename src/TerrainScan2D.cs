@@ -26,7 +26,7 @@ public class TerrainScan2D : MonoBehaviour
                 m_groundPoints.Add(rayHit.point);
 
                 // Look for more terrain forward
-                Vector3 forward = new Vector3(rayHit.normal.y, rayHit.normal.x) * m_deltaDistance;
+                Vector3 forward = new Vector3(rayHit.normal.y, -rayHit.normal.x) * m_deltaDistance;
 
                 // Move ray start point up towards our maxAngle
                 start = rayHit.point + (rayHit.normal * m_maxHeightDelta);

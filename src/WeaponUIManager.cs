@@ -323,7 +323,7 @@ public class WeaponUIManager : MonoBehaviour
         m_currentWeapon = m_swatters[m_currentWeaponLevel];
         CreateWeapon(m_currentWeaponType, m_currentWeaponLevel);
 
-        if(m_weaponSelectionLast[0] <= 0 || m_weaponSelectionLast[1] <= 0){
+        if(m_weaponSelectionLast[0] <= 0){
             m_flyEggCostGroup.SetActive(false);
         }
 
