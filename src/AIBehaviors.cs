@@ -108,7 +108,7 @@ public class AIBehaviors : MonoBehaviour {
 			m_livePlayerInAttackRange = false;
 		}
 		// get detection results from AI motor
-		BugMotor.DetectionResults m_detectorResults = m_motor.RunDetectors();
+		BugMotor.DetectionResults detectorResults = m_motor.RunDetectors();
 		
 		if(m_enableStateHandler == false)
 		{
@@ -119,11 +119,11 @@ public class AIBehaviors : MonoBehaviour {
 		{
 		case State.Wander:
 			m_motor.m_enableTurnAround = true;
-			if(m_detectorResults.cliffDetected == false)
+			if(detectorResults.cliffDetected == false)
 			{
 				m_animator.SetBool("Walking", true);
 			}
-			if(m_playerInChaseRange == true && m_detectorResults.cliffDetected == false)
+			if(m_playerInChaseRange == true && detectorResults.cliffDetected == false)
 			{
 				// change state to chase
 				m_aiState = State.Chase;
@@ -133,7 +133,7 @@ public class AIBehaviors : MonoBehaviour {
 			DetectAttackTrigger();
 			break;
 		case State.Chase:
-			ChaseState(m_detectorResults, transform, Time.deltaTime);
+			ChaseState(detectorResults, transform, Time.deltaTime);
 			if(m_playerInChaseRange == false)
 			{
 				// change state to wander

@@ -24,11 +24,11 @@ public class AnimatedTextureJD : USEventBase {
 		SetSpriteAnimation( colCount, rowCount, rowNumber, colNumber, totalCells, fps, timer );
 	}
 
-	public override void ProcessEvent(float deltaTime)
+	public override void ProcessEvent(float runningTime)
 	{
 		// The value passed in is stored and used as the elapsed time, so the chosen cell depends
 		// on that value alone.
-		timer = deltaTime;
+		timer = runningTime;
 		FireEvent();
 	}
 	

@@ -209,17 +209,17 @@ public class Bee : MonoBehaviour
 		case State.Attack:	
 		{
 			// target the raised player position
-			Vector3 playerVelocity = playerPosition;
+			Vector3 attackTargetPosition = playerPosition;
 			
 			// Take player offset from initial attack target; limit attack to a certain range of target
-			Vector3 playerDelta = playerVelocity - m_targetStartAttackPosition;
+			Vector3 playerDelta = attackTargetPosition - m_targetStartAttackPosition;
 			if(Mathf.Abs(playerDelta.x) > m_attackTargetVariation
 				|| Mathf.Abs(playerDelta.y) > m_attackTargetVariation)
 			{
-				playerVelocity = m_targetStartAttackPosition + playerDelta.normalized * m_attackTargetVariation;
+				attackTargetPosition = m_targetStartAttackPosition + playerDelta.normalized * m_attackTargetVariation;
 			}
 			
-			Vector3 attackTarget = playerVelocity - transform.position;
+			Vector3 attackTarget = attackTargetPosition - transform.position;
 			m_velocity = attackTarget.normalized * m_attackSpeed;
 			
 			float distPerFrame = m_attackSpeed * Time.fixedDeltaTime;

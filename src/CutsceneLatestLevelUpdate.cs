@@ -9,11 +9,11 @@ public class CutsceneLatestLevelUpdate : MonoBehaviour
 	void Start()
 	{
 		int currLevel = Application.loadedLevel;
-		int value = (int)PlayerProfile.GetValue( "Furthest Level", 11 );
+		int furthestLevel = (int)PlayerProfile.GetValue( "Furthest Level", 11 );
 
 		PlayerProfile.SetValue( "LevelNextToLoad", currLevel + 1 );
 		
-		if( currLevel > value ) 
+		if( currLevel > furthestLevel ) 
 		{
 			PlayerProfile.SetValue( "Furthest Level", currLevel );
 		}

@@ -40,9 +40,9 @@ public class DebugUIToggle : MonoBehaviour
 		}
 		if (GUILayout.Button("Clear Achivements!"))
 		{
-			foreach (AchievementController.AchievementMapEntry i in AchievementController.Instance.m_achievements)
+			foreach (AchievementController.AchievementMapEntry entry in AchievementController.Instance.m_achievements)
 	        {
-	            var achID = i.achievementIDiOS;
+	            var achID = entry.achievementIDiOS;
 	
 	            //Clear the Achievement
 	            Steamworks.SteamInterface.Stats.ClearAchievement(achID);

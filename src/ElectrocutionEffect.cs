@@ -59,9 +59,9 @@ public class ElectrocutionEffect : MonoBehaviour
 			Renderer[] renderers = GetComponentsInChildren<Renderer>();
 			foreach(Renderer renderer in renderers)
 			{
-				Material[] newMaterials = renderer.materials;
-				Material[] tempMaterials = new Material[newMaterials.Length + 1];
-				newMaterials.CopyTo(tempMaterials, 0);
+				Material[] currentMaterials = renderer.materials;
+				Material[] tempMaterials = new Material[currentMaterials.Length + 1];
+				currentMaterials.CopyTo(tempMaterials, 0);
 				// Cloned so strength can change per object without touching the m_zapMaterial
 				// asset.
 				tempMaterials[tempMaterials.Length - 1] = (Material)Object.Instantiate(m_zapMaterial);

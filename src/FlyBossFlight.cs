@@ -43,7 +43,7 @@ public class FlyBossFlight : MonoBehaviour
 
     private GameObject m_player;
     private PathFollow m_playerTracker;
-    private FlightFlyAttackController m_boostZone;
+    private FlightFlyAttackController m_attackController;
     private Animator m_animator;
 
     private int m_hitCountToCheckForBoost = 0;
@@ -83,10 +83,10 @@ public class FlyBossFlight : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         //this will update the bezier curve that this boss follows
-        BezierCurveSelector bcsGameObject = other.gameObject.GetComponent<BezierCurveSelector>();
-        if(bcsGameObject != null)
+        BezierCurveSelector curveSelector = other.gameObject.GetComponent<BezierCurveSelector>();
+        if(curveSelector != null)
         {
-            m_bezierCurveManager = bcsGameObject.GetRandomCurve();
+            m_bezierCurveManager = curveSelector.GetRandomCurve();
             m_distance = 0f;
             m_nextDistanceStep = 0f;
             DetermineNextStep(0f);
@@ -133,12 +133,12 @@ public class FlyBossFlight : MonoBehaviour
         m_player = GameManager.Instance.PlayerObject;
         if(m_player)
         {
-            m_boostZone = m_player.GetComponent<FlightFlyAttackController>();
+            m_attackController = m_player.GetComponent<FlightFlyAttackController>();
             PlayerFlyChaseController pfcc = m_player.GetComponent<PlayerFlyChaseController>();
 
             float deltaDistance = 0f;
             bool useBoostSpeed = m_boost;
-            if (!m_boostZone.InAttackMode && !useBoostSpeed)
+            if (!m_attackController.InAttackMode && !useBoostSpeed)
             {
                 // Check boost to lock in player
                 Vector3 playerDiff = m_playerTracker.transform.position - m_player.transform.position;
@@ -161,8 +161,8 @@ public class FlyBossFlight : MonoBehaviour
 
                     if (diffX < 5 && diffY < 5)
                     {
-                        m_boostZone.EnterAttackMode();
-                        useBoostSpeed = !m_boostZone.InAttackMode;
+                        m_attackController.EnterAttackMode();
+                        useBoostSpeed = !m_attackController.InAttackMode;
                     }
                     else
                     {
@@ -238,10 +238,10 @@ public class FlyBossFlight : MonoBehaviour
                     
                     m_distance -= m_bezierCurveManager.CurveLength;
                     m_nextDistanceStep -= m_bezierCurveManager.CurveLength;
-                    BezierCurveSelector bcsGameObject = m_bezierCurveManager.gameObject.GetComponent<BezierCurveSelector>();
-                    if(bcsGameObject != null)
+                    BezierCurveSelector curveSelector = m_bezierCurveManager.gameObject.GetComponent<BezierCurveSelector>();
+                    if(curveSelector != null)
                     {
-                        m_bezierCurveManager = bcsGameObject.GetRandomCurve();
+                        m_bezierCurveManager = curveSelector.GetRandomCurve();
                     }
                 }
                 m_nextPositionStep = m_bezierCurveManager.GetPositionAtDistance(m_nextDistanceStep, 0f);

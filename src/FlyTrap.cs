@@ -8,7 +8,7 @@ public class FlyTrap : MonoBehaviour
         m_platform.transform.parent = transform;
         animation[m_idleAnim.name].wrapMode = WrapMode.Loop;
         animation.Play(m_idleAnim.name);
-        m_enable = true;				
+        m_started = true;				
 	}
 
 	void Update()
@@ -74,7 +74,7 @@ public class FlyTrap : MonoBehaviour
 
 	void OnEnable()
 	{
-        if(!m_enable)
+        if(!m_started)
         {
             return;
         }
@@ -100,7 +100,7 @@ public class FlyTrap : MonoBehaviour
 	public AnimationClip m_idleAnim;
 	private DieOnTouchTrigger[] m_deathTrigger;
 	private Collider m_collider;
-	private bool m_enable = false;
+	private bool m_started = false;
     public AudioSource m_audioSource;
     public AudioClip[] m_closeAudioClip;
     public AudioClip[] m_openAudioClip;

@@ -38,8 +38,8 @@ public class FrogWaterMovement : MonoBehaviour {
 			}
 		}
 
-		bool isFrogAttacking = !m_Frog.Attacking;
-		if (enableFrogMovement && isFrogAttacking)
+		bool isFrogNotAttacking = !m_Frog.Attacking;
+		if (enableFrogMovement && isFrogNotAttacking)
 		{
 			if (shouldAscend)
 			{

@@ -6,7 +6,7 @@ using UnityEngine;
 public class LevelIcon : MonoBehaviour
 {
 	/// <summary>
-	/// The level (.level file name with extension) this level icon corresponds to.
+	/// The level (scene name) this level icon corresponds to.
 	/// </summary>
 	public string m_level;
 

@@ -53,11 +53,11 @@ public class PillBugCurledUp : MonoBehaviour
 
     void FixedUpdate()
     {
-        bool justStunned = m_pillBugRoot.IsStunned();
+        bool stunned = m_pillBugRoot.IsStunned();
 
-        m_attack.EnableAttack( m_state == State.Roll && !justStunned );
+        m_attack.EnableAttack( m_state == State.Roll && !stunned );
 
-        if( justStunned )
+        if( stunned )
         {
             return;
         }

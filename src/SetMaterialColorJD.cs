@@ -68,9 +68,9 @@ public class SetMaterialColorJD : USEventBase {
 		}
 	}
 
-	public override void ProcessEvent(float deltaTime)
+	public override void ProcessEvent(float runningTime)
 	{
-		timer = deltaTime;
+		timer = runningTime;
 		FireEvent();
 	}
 }

@@ -49,9 +49,9 @@ public class SetMaterialJD : USEventBase {
 		}
 	}
 
-	public override void ProcessEvent(float deltaTime)
+	public override void ProcessEvent(float runningTime)
 	{
-		timer = deltaTime;
+		timer = runningTime;
 		FireEvent();
 	}
 }

@@ -120,9 +120,9 @@ public class TouchControlHandler : MonoBehaviour {
 	{
 		// Sensitivity is inverted, so 1 gives the minimum fraction. For example, 0.5 gives a
 		// fraction of 0.0625, which is 120 pixels on a screen 1920 wide.
-		float minSensitivity = Mathf.Lerp( m_touchSensitivityMinimum, m_touchSensitivityMaximum, 1.0f - thumbstickSensitivity );
+		float screenWidthFraction = Mathf.Lerp( m_touchSensitivityMinimum, m_touchSensitivityMaximum, 1.0f - thumbstickSensitivity );
 
-		float maxValue = Screen.width * minSensitivity;
+		float maxValue = Screen.width * screenWidthFraction;
 		maxTouchOffset = new Vector2( maxValue, maxValue );
 	}
 

@@ -120,11 +120,11 @@ public class TurretController : MonoBehaviour
         m_blinkingLight.SetActive(inputManager.FirePressed);
         float amountToRotateGuns = m_gunBarrelRotationSpeed * Time.deltaTime;
 
-        foreach (Transform transform in m_gunJointsForRotation)
+        foreach (Transform gunJoint in m_gunJointsForRotation)
         {
-            Quaternion newRotation = transform.localRotation;
+            Quaternion newRotation = gunJoint.localRotation;
             newRotation *= Quaternion.Euler(amountToRotateGuns, 0, 0);
-            transform.localRotation = newRotation;
+            gunJoint.localRotation = newRotation;
         }
     }
 

@@ -24,11 +24,11 @@ public class UIStretchSprite : MonoBehaviour {
 				}
 			}
 		}
-		float m_scaleNew = m_cam.aspect / m_designedAspectRatio;
+		float scaleFactor = m_cam.aspect / m_designedAspectRatio;
 
 		// For example, a 4:3 camera gives 1.333 / 1.778 = 0.75 of the scale the object first had.
 		if (m_baseScale == Vector3.zero) m_baseScale = transform.localScale;
-		transform.localScale = m_baseScale * m_scaleNew;
+		transform.localScale = m_baseScale * scaleFactor;
 	}
 
 }

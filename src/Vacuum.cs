@@ -45,9 +45,9 @@ public class Vacuum : MonoBehaviour
 		{
 			m_rigidbody.useGravity = false;
 		}
-		Vector3 size = Vector3.MoveTowards(this.transform.position, m_targetTransform.position,
+		Vector3 newPosition = Vector3.MoveTowards(this.transform.position, m_targetTransform.position,
             Time.deltaTime * m_speed);
-        this.transform.position = size;
+        this.transform.position = newPosition;
 
 		float distance = Vector3.Distance(this.transform.position, m_targetTransform.position); 
 		if( distance <= 0.5f )

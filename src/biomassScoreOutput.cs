@@ -5,8 +5,8 @@ public class biomassScoreOutput : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 			UILabel label = GetComponent<UILabel>();
-			int level = GameManager.Instance.TotalBiomassCount;
+			int biomassCount = GameManager.Instance.TotalBiomassCount;
 			GameLevelInfo.LevelStatistics levelStats = GameLevelInfo.Instance.GetLevelStatisticsByLevelIndex(GameManager.Instance.LevelIndex);
-			label.text = level.ToString() + " of " + (levelStats.m_goldenLarvaeBiomass);
+			label.text = biomassCount.ToString() + " of " + (levelStats.m_goldenLarvaeBiomass);
 	}
 }

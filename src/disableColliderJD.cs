@@ -12,8 +12,8 @@ public class disableColliderJD : MonoBehaviour {
 	void OnTriggerEnter(Collider other){
 		if (other.CompareTag("Player") && isPlayerTrigger){
 			if(colliderToDisable != null){
-				BoxCollider newCollider = colliderToDisable.GetComponent<BoxCollider>();
-				newCollider.enabled = false;
+				BoxCollider boxCollider = colliderToDisable.GetComponent<BoxCollider>();
+				boxCollider.enabled = false;
 			}
 		}
 	}

@@ -9,17 +9,17 @@ public class grabGameobjectJD : MonoBehaviour {
 	private RequireComponent USTimelineContainer;
 	
 	public string gameObjectName;
-	 int yes = 0;
+	 int found = 0;
 	
 	
 	void Update () {
-		if(yes == 0){
+		if(found == 0){
 			GameObject CharObject = GameObject.Find(gameObjectName);
 			
 			if(CharObject != null){		
 				USTimelineContainer container = GetComponent<USTimelineContainer> ();
 				container.AffectedObject = CharObject.transform;
-				yes = 1;
+				found = 1;
 			}
 		}
 	}

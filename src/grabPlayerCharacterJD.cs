@@ -1,6 +1,6 @@
 /*
  * Polls each frame until an object tagged Player exists, then makes the first one the
- * AffectedObject of this object's USTimelineContainer; setting yes to 1 stops further searches.
+ * AffectedObject of this object's USTimelineContainer; setting found to 1 stops further searches.
  */
 using UnityEngine;
 
@@ -8,11 +8,11 @@ public class grabPlayerCharacterJD : MonoBehaviour {
 	
 	private RequireComponent USTimelineContainer;
 	
-	int yes = 0;
+	int found = 0;
 	
 	
 	void Update () {
-		if(yes == 0){
+		if(found == 0){
 			GameObject[] player = GameObject.FindGameObjectsWithTag("Player");
 			
 			if(player.Length > 0){
@@ -20,7 +20,7 @@ public class grabPlayerCharacterJD : MonoBehaviour {
 				
 				USTimelineContainer container = GetComponent<USTimelineContainer> ();
 				container.AffectedObject = playerCharacter.transform;
-				yes = 1;
+				found = 1;
 			}
 		}
 	}
