@@ -7,7 +7,7 @@ public class AntSpawnPoint : MonoBehaviour {
 	
 	void OnObjectSpawned(GameObject objSpawned)
 	{
-		AntAI antAI = (AntAI)objSpawned.GetComponent<AntAI>();		
+		AntAI antAI = objSpawned.GetComponent<AntAI>();		
 		antAI.m_patrolRoute = m_patrolRoute;
 	}
 }

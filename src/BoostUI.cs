@@ -26,14 +26,10 @@ public class BoostUI : MonoBehaviour {
 
 		if (m_ChaseController != null)
 		{
-			float getBoost = m_ChaseController.GetBoostLevel();
+			float targetValue = 1 - m_ChaseController.GetBoostLevel();
 			
-			float flt = 1 - getBoost;
-			
-			float d = this.GetComponent<UISlider>().sliderValue;
-			float time = 2*Time.deltaTime;
-			float lerp = Mathf.Lerp(d, flt, time);
-			float result = this.GetComponent<UISlider>().sliderValue = lerp;
+			float currentValue = this.GetComponent<UISlider>().sliderValue;
+			float result = this.GetComponent<UISlider>().sliderValue = Mathf.Lerp(currentValue, targetValue, 2*Time.deltaTime);
 			
 			if (result <= 0.33f)
 			{

@@ -537,8 +537,7 @@ public class BugMotor : MonoBehaviour
 
 
 		AnimatorStateInfo	nextStateInfo = m_animator.GetNextAnimatorStateInfo( 0 );
-		int nextNameHash = nextStateInfo.nameHash;
-		if (nextNameHash != 0)
+		if (nextStateInfo.nameHash != 0)
 			OnAnimationTransition( nextStateInfo );
 
 		if ( m_animator.GetFloat("DamageEnable") != 0 )
@@ -756,12 +755,7 @@ public class BugMotor : MonoBehaviour
 		if ( !playExplodeAnim )
 		{
 			m_animator.SetBool( "Take Damage", true );
-
-			{
-				float adt_value = ADT_SWATTER;
-
-				m_animator.SetFloat( "Damage Type", adt_value );
-			}
+			m_animator.SetFloat( "Damage Type", ADT_SWATTER );
 		}
 	}
 	

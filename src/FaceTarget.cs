@@ -5,6 +5,6 @@ public class FaceTarget : MonoBehaviour {
 	public Transform target;
 
 	void LateUpdate () {
-		transform.LookAt(target.transform);
+		transform.LookAt(target);
 	}
 }

@@ -40,7 +40,7 @@ public class FlightFlyAttackController : MonoBehaviour {
 	private bool m_zakCollidedWithFlySwatZone = false;
 	private float m_allowSwatTimer = 0;
 	private float m_counter;
-	private bool attackQuestion = false;
+	private bool m_showingAttackSprite = false;
 
 	public bool InAttackMode{
 		get{return m_zakCollidedWithFlySwatZone;}
@@ -102,8 +102,7 @@ public class FlightFlyAttackController : MonoBehaviour {
 	{
 		if(m_zakCollidedWithFlySwatZone)
 		{
-			Vector3 offsetPos = Vector3.zero;
-			offsetPos = m_fly.transform.position - m_fly.transform.forward * m_lockOnDistance;
+			Vector3 offsetPos = m_fly.transform.position - m_fly.transform.forward * m_lockOnDistance;
 
 			Vector3 direction = offsetPos - transform.position;
     		transform.position += direction.normalized * m_BossFlight.Speed * Time.deltaTime;
@@ -117,7 +116,7 @@ public class FlightFlyAttackController : MonoBehaviour {
 			m_allowSwatTimer -= Time.fixedDeltaTime;
 		}
 
-		if (attackQuestion) {
+		if (m_showingAttackSprite) {
 
 			m_AttackSprite.SetActive(true);
 
@@ -125,7 +124,7 @@ public class FlightFlyAttackController : MonoBehaviour {
 			if (m_counter <= 0) {
 				m_AttackSprite.SetActive(false);
 				m_counter = m_AttackCounter;
-				attackQuestion = false;
+				m_showingAttackSprite = false;
 			}
 		}
 	}
@@ -137,7 +136,7 @@ public class FlightFlyAttackController : MonoBehaviour {
 
 		m_zakCollidedWithFlySwatZone = true;
 		m_playerChaseController.enabled = false;
-		attackQuestion = true;
+		m_showingAttackSprite = true;
 	}
 	
 	private void AdjustTetherSpeed()

@@ -126,8 +126,7 @@ public class FlyingMotor : MonoBehaviour
 		AnimatorStateInfo curAnimState = m_animator.GetCurrentAnimatorStateInfo(0);
 	
 		// Find out if I need to turn around
-		bool chasePlayer = m_state == AIState.IdleWander;
-		if(chasePlayer)
+		if(m_state == AIState.IdleWander)
 		{
 			if((m_direction == DirectionUtil.DIRECTION.RIGHT && transform.position.x > m_rightEnd.x) ||
 				m_direction == DirectionUtil.DIRECTION.LEFT && transform.position.x < m_leftEnd.x)
@@ -266,7 +265,7 @@ public class FlyingMotor : MonoBehaviour
 			Time.fixedDeltaTime * m_rotationBlendRate);
 	}
 
-	private void FlyHome(float distanceToFly)
+	private void FlyHome(float distanceToPlayer)
 	{
 		Vector3 homePosition = m_leftEnd;
 		Vector3 toHome = homePosition - transform.position;
@@ -284,12 +283,12 @@ public class FlyingMotor : MonoBehaviour
 			m_enteredSafetyZone = false;
 		}
 
-		if(m_enteredSafetyZone && distanceToFly > m_chaseDistance)
+		if(m_enteredSafetyZone && distanceToPlayer > m_chaseDistance)
 		{
 			m_enteredSafetyZone = false;
 		}
 
-		if (!m_enteredSafetyZone && distanceToFly <= m_chaseDistance)
+		if (!m_enteredSafetyZone && distanceToPlayer <= m_chaseDistance)
 		{
 			m_state = AIState.Chase;
 		}

@@ -99,7 +99,7 @@ public class LevelSelectStatusLoader : FullScreenSelector
             // so 3725 s (1 h 2 min 5 s) shows as 02:05.
             TimeSpan timespan = TimeSpan.FromSeconds(bestTime);
             string timeFormatted = String.Format("{0:D2}:{1:D2}", timespan.Minutes, timespan.Seconds);
-            m_timeLabel.text = timeFormatted.ToString();
+            m_timeLabel.text = timeFormatted;
 
             GUIBioBarJD bioMass = m_biomassLabelGrp.GetComponentInChildren<GUIBioBarJD>();
             if(bioMass != null)

@@ -13,8 +13,7 @@ public class MatchPositionJD : USEventBase {
 
 	public override void FireEvent() {
 		
-		Vector3 matchObject =  matchToObject.transform.position;
-		objectToMatch.transform.position = matchObject;
+		objectToMatch.transform.position = matchToObject.transform.position;
 		
 	}
 

@@ -262,9 +262,8 @@ public class PlayerFlyChaseController : MonoBehaviour
 		// Tell the tracker to update at our set speed
 		m_tracker.m_speed = m_playerCurrentSpeed;
 		
-		float distance = m_boostCamDistance;
 		//change the camera boom distance based on speed boost
-		m_chaseCameraController.TetherDistance = Mathf.Lerp( m_chaseCameraController.TetherDistance, distance, 0.05f );
+		m_chaseCameraController.TetherDistance = Mathf.Lerp( m_chaseCameraController.TetherDistance, m_boostCamDistance, 0.05f );
 
 		//compose the move vector
 		Vector3 moveVector = new Vector3( xMove, yMove );

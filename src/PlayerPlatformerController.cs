@@ -951,7 +951,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 		}
 	
 	// detect if we should reset some variables from getting knocked
-		bool isCarrying = false;
+		bool jumpRequested = false;
 		
 		if (!m_jumping && !m_previousJumpButton && !m_gettingKnocked 
 			&& !m_enteredTakeDamageAnim
@@ -972,7 +972,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 			m_liftableComponent.m_allowHolding = false;
 			m_animator.SetBool("Carried", false);
 			
-			isCarrying = true;
+			jumpRequested = true;
 		}
 		
 		m_previousJumpButton = jumpPressed;
@@ -990,7 +990,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 		bool wallJumped = m_wallDirection != DirectionUtil.DIRECTION.NONE;
 		
 		if (m_grounded || m_hanging || m_wallSliding || wallJumped) {
-			if (isCarrying && !m_crouching) {
+			if (jumpRequested && !m_crouching) {
 					m_jumpReleased = false;
 				
 					if (m_hanging) {
@@ -1054,8 +1054,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 							m_jumpStartSpeed = m_normalizedSpeed;
 							m_currentMaxJumpSpeed = CalculateJumpHorizontalSpeed();
 							
-							float d = m_normalizedSpeed;
-							float movement = d * m_maxJumpSpeed;
+							float movement = m_normalizedSpeed * m_maxJumpSpeed;
 							m_velocity.x = Mathf.Abs(movement / Time.fixedDeltaTime);
 							m_enableMoveControls = true;
 						}
@@ -1204,7 +1203,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 		
 		bool locomationState = m_currentAnimState.nameHash == m_animationLocomotion;
 		bool idleOrLocomotionState = locomationState || m_nextAnimState.nameHash == m_animationIdle;
-		bool isTransitionOrIdleOrLocomotionState = !transitioning
+		bool idleOrLocomotionNotTransitioning = !transitioning
 										&& (locomationState || m_currentAnimState.nameHash == m_animationIdle);
 		bool isTurnAround = m_currentAnimState.nameHash == m_animationTurnAround;
 	
@@ -1244,7 +1243,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 			&& m_grounded 
 			&& !m_gettingKnocked
 		) { 
-			if (isTurnAround || isTransitionOrIdleOrLocomotionState || idleOrLocomotionState) {
+			if (isTurnAround || idleOrLocomotionNotTransitioning || idleOrLocomotionState) {
 				m_velocity.x = localDeltaAnim.x;
 				applyTimeDelta = false;
 			}
@@ -1652,7 +1651,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 			|| m_firing
 		){
 			m_animator.SetBool("Attack", false);
-			m_animator.SetLayerWeight(2, 0);
+			m_animator.SetLayerWeight(ANIMATION_LAYER_ATTACK, 0);
 			return;
 		} 
 				
@@ -1660,7 +1659,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 		
 		int currentAttackAnimState = attackAnimState.nameHash;
 		
-		int swat1Running = ((m_attackingWhileIdle ? m_currentAnimState.nameHash : currentAttackAnimState));
+		int attackAnimStateHash = m_attackingWhileIdle ? m_currentAnimState.nameHash : currentAttackAnimState;
 		
 		bool attackSwatState = !m_attackingWhileIdle && (
 			m_animationSwat01 == currentAttackAnimState || 
@@ -1782,7 +1781,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 			}
 		}
 		
-		if (animating && m_previousFrameAttackAnimState != swat1Running) {
+		if (animating && m_previousFrameAttackAnimState != attackAnimStateHash) {
 			m_animator.SetBool("Attack", false);
 			
 			m_attackAudioPlayed = false;
@@ -1806,7 +1805,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 			SendMessage("EndAttack", SendMessageOptions.DontRequireReceiver);
 		}
 		
-		m_previousFrameAttackAnimState = swat1Running;
+		m_previousFrameAttackAnimState = attackAnimStateHash;
 	}
 	
 	private float CurrentJumpMaxHeight() {
@@ -1845,7 +1844,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 		}
 		
 		
-		m_animator.SetLayerWeight(5, m_newCrouchState ? 1f : 0f);
+		m_animator.SetLayerWeight(ANIMATION_LAYER_CROUCH, m_newCrouchState ? 1f : 0f);
 		characterController.height = m_newCrouchState ? m_crouchControllerHeight : m_originalControllerHeight;
 		characterController.center = m_newCrouchState ? m_crouchControllerCenter : m_originalControllerCenter;
 		
@@ -2476,8 +2475,7 @@ public partial class PlayerPlatformerController : MonoBehaviour
 			return;
 		}
 		
-		GameObject g = t.gameObject;
-		m_lastCloneOMatic = g.GetComponent<CloneOMaticController>();
+		m_lastCloneOMatic = t.gameObject.GetComponent<CloneOMaticController>();
 		m_lastCloneOMatic.Activate();
 	}
 	

@@ -172,8 +172,8 @@ public class WeaponUIManager : MonoBehaviour
         m_descriptionLocalize.key = m_currentWeaponData.m_descriptionKey;
         m_descriptionLocalize.Localize();
 
-        int currentWeaponLevel = GetCurrentWeaponLevel();
-        bool ownLevel = (m_currentWeaponLevel <= currentWeaponLevel);
+        int ownedWeaponLevel = GetCurrentWeaponLevel();
+        bool ownLevel = (m_currentWeaponLevel <= ownedWeaponLevel);
 
         NGUITools.SetActive(m_lockedLabel, false);
         NGUITools.SetActive(m_purchaseButton, !ownLevel);
@@ -312,18 +312,18 @@ public class WeaponUIManager : MonoBehaviour
         m_mark2ButtonScript = m_mark2Button.GetComponent<EnableDisableWeaponMarkButton>();
         m_mark3ButtonScript = m_mark3Button.GetComponent<EnableDisableWeaponMarkButton>();
 
-        m_weaponSelectionLast[0] = Mathf.Max(0, GameManager.Instance.PlayerInfo.SwatterLevel);
-        m_weaponSelectionLast[1] = Mathf.Max(0, GameManager.Instance.PlayerInfo.ZapperLevel);
+        m_weaponSelectionLast[(int)WeaponManager.WeaponType.Swatter] = Mathf.Max(0, GameManager.Instance.PlayerInfo.SwatterLevel);
+        m_weaponSelectionLast[(int)WeaponManager.WeaponType.Zapper] = Mathf.Max(0, GameManager.Instance.PlayerInfo.ZapperLevel);
         
         ZapperUnlocked();
         m_swatterUnlocked = true;
         m_markIDisabled = true;
 
-        m_currentWeaponLevel = m_weaponSelectionLast[0] >= 0 ? m_weaponSelectionLast[0] : 0;
+        m_currentWeaponLevel = m_weaponSelectionLast[(int)WeaponManager.WeaponType.Swatter] >= 0 ? m_weaponSelectionLast[(int)WeaponManager.WeaponType.Swatter] : 0;
         m_currentWeapon = m_swatters[m_currentWeaponLevel];
         CreateWeapon(m_currentWeaponType, m_currentWeaponLevel);
 
-        if(m_weaponSelectionLast[0] <= 0){
+        if(m_weaponSelectionLast[(int)WeaponManager.WeaponType.Swatter] <= 0){
             m_flyEggCostGroup.SetActive(false);
         }
 

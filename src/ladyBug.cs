@@ -185,8 +185,7 @@ public class LadyBug : MonoBehaviour
     {
         m_playerGrabbed = playerObject;
         m_killingPlayer = true;
-        Transform xform = playerObject.transform;
-        xform.parent = m_grabPoint.transform;
+        playerObject.transform.parent = m_grabPoint.transform;
         LockPlayerPosition();
 
         playerObject.SendMessage("Kill", DamageInfo.DamageType.LadyBug);
